@@ -1,0 +1,7 @@
+using DBFactory;
+using System.Windows.Forms;
+using System.Data.Common;
+
+namespace CommonClassLib
+{
+}
