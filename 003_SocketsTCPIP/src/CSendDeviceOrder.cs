@@ -293,6 +293,11 @@ namespace SocketsTCPIP
             return true;
         }
 
+        public Boolean WriteDBData(String[] ItemNames, String[] ItemValues)
+        {
+            return true;
+        }
+
         private void GetDeviceInfoFromAGVGate(int agvGateDevice, ref char channelLeft, ref char useAwayFork, ref int AGVAddress)
         {
             DataView _agvGateDevice = null;

@@ -71,6 +71,11 @@ namespace IOControlStatus
             return true;
         }
 
+        public bool WriteDBData(string[] ItemNames, string[] ItemValues)
+        {
+            return true;
+        }
+
         #endregion
     }
 

@@ -53,7 +53,7 @@ namespace OPCClient
                 switch (deviceinfo.DeviceKind.ToString())
                 {
                     case "28":
-                        tempint = new int[deviceinfo.Dbw2Getlength];
+                        tempint = new int[(int)deviceinfo.Dbw2Getlength];
                         byte[] bv = CCommonOPCClient.SyncReadAllItems(deviceinfo.S7Connection);
                         if (bv == null)
                         {

@@ -8,6 +8,7 @@ using System.Data;
 using System.Windows.Forms;
 
 using CommonClassLib;
+using Model;
 
 namespace ControlSystem
 {
