@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -96,12 +97,12 @@ namespace SocketsTCPIPServer
 
 
         /// <summary>
-        /// 获取服务器IP地址
+        /// 获取服务器IP地址（应用程序配置文件appSettings中的ServerIP）
         /// </summary>
         /// <returns></returns>
         public static IPAddress GetServerIP()
         {           
-            return IPAddress.Parse("172.18.136.252");
+            return IPAddress.Parse(ConfigurationManager.AppSettings["ServerIP"]);
         }
 
         
