@@ -112,7 +112,7 @@ namespace ControlSystem
 
         private void dgvManager_DataSourceChanged(object sender, EventArgs e)
         {
-            dgvManager.Columns["F_Status"].Visible = false;
+            dgvManager.Columns["f_status"].Visible = false;
         }
 
         private void cmManager_Opening(object sender, System.ComponentModel.CancelEventArgs e)

@@ -452,7 +452,7 @@ namespace ControlSystem
         {
             // Runs on every data source change. F_Status is hidden but must remain in the view,
             // because row colouring reads it.
-            dgvMonitor.Columns["F_Status"].Visible = false;
+            dgvMonitor.Columns["f_status"].Visible = false;
             
         }
 
