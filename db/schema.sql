@@ -45,7 +45,7 @@ CREATE TABLE T_Base_Device (
     F_DeviceName         text,                     -- (string) cast
     F_CommType           text,                     -- assembly name for CommModeCreate (e.g. SocketsTCPIP, OPCClient)
     F_DBWAddress         integer,                  -- written by SystemConfig as "DBW1区开始地址"
-    F_DBW1Address        integer GENERATED ALWAYS AS (F_DBWAddress) STORED,  -- read by CGetInfo ((int)); same value, see notes
+    F_DBW1Address        integer GENERATED ALWAYS AS (F_DBWAddress) STORED,  -- read by CGetInfo ((int)); SystemConfig writes only F_DBWAddress
     F_DBWSendLength      integer,                  -- (int) cast in CGetInfo (SystemConfig writes a double; PG rounds)
     F_DBW2Address        integer,                  -- (int) cast
     F_DBWGetLength       numeric,                  -- (decimal) cast in CGetInfo -> must be numeric
@@ -129,7 +129,7 @@ CREATE TABLE T_BASE_CommType (
 );
 
 -- Fault log shown through V_Device_Error_log. The code only DELETEs from it;
--- the column names below are not referenced by the code (placeholders).
+-- the code names none of its columns (the view names them).
 CREATE TABLE T_Base_Device_Error_Log (
     F_DeviceIndex      integer,
     F_DeviceKindIndex  integer,
@@ -215,7 +215,7 @@ CREATE TABLE T_Base_Lane_Gate (
 CREATE TABLE T_Base_AGV_Gate (
     F_AGVGateDeviceIndex integer PRIMARY KEY,
     F_ChannelsIndex      integer,
-    F_Address            integer,            -- compared unquoted (= <int>); see notes on ';' splitting
+    F_Address            integer,            -- compared unquoted (= <int>); GetAGVCoordinate splits it on ';'
     F_IfChannelLeft      char(1),            -- Convert.ToChar and Convert.ToInt32
     F_UseAwayFork        char(1),            -- Convert.ToChar and Convert.ToInt32
     F_Sequence           integer,
@@ -535,7 +535,7 @@ LEFT JOIN T_Base_Device d ON d.F_DeviceIndex = e.F_DeviceIndex;
 
 -- =====================================================================
 -- 4. Compatibility operators: let the unmended T-SQL-isms run.
---    Drop this section once the code mends listed in DATABASE.md are made.
+--    (SQL Server converts the text side; PostgreSQL has no such operators.)
 -- =====================================================================
 
 -- text = integer (SQL Server converts the text side to int):
@@ -560,15 +560,15 @@ CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
 
 -- Required: Model.CGeneralFunction reads these 25 codes in static field
 -- initialisers; a missing one makes the type initialiser throw.
--- The numbers are placeholders except where the code fixes a meaning
--- (0 = waiting; >900 = abnormal end, written back to IO_CONTROL unchanged and
--- keeps ERROR_TEXT; 11 is hard-coded for AGV in CListenAGVState, so it is left
--- free); replace them with the WMS's real codes.
+-- The WMS shares these numbers. Where the code fixes a meaning they follow it:
+-- 0 = waiting; 2 = the confirm CObtainTask.FeedBackConfirm writes; above 900 =
+-- abnormal end, written back to IO_CONTROL unchanged and keeps ERROR_TEXT;
+-- 11 is written by CListenAGVState at vehicle assignment, so it is left free.
 INSERT INTO T_Base_IOControlStatus (F_StatusCode, F_StatusID, F_Remark) VALUES
  ('TASKWAIT',                 0, '指令任务等待'),
  ('TASKRUN',                  1, '指令任务运行'),
- ('TASKCONTROLREADED',        2, '调度已读取'),
- ('TASKOUTCONFIRM',           3, '出库作业确认'),
+ ('TASKOUTCONFIRM',           2, '出库作业确认'),
+ ('TASKCONTROLREADED',        3, '调度已读取'),
  ('TASKALTERROUTEAPPLY',      4, '任务变更路径申请'),
  ('TASKALTERROUTEREPLY',      5, '任务路径变更申请回复'),
  ('TASKSINGLEFORKRUN',        6, '单叉运行'),
@@ -609,6 +609,6 @@ INSERT INTO T_BASE_CommType (F_CommType) VALUES
 -- Optional: task-selection strategy (0 = by priority; no row also means 0).
 INSERT INTO T_Base_PRI (F_PRINo, F_PRIName, F_IfChecked) VALUES (0, '按优先级', '1');
 
--- Site data (devices, kinds, routes, gates, cells) is not seeded here; see
--- DATABASE.md "Seed rows" for the device rows the code hard-codes
--- (1001 = AGV kind 6 with its TCP endpoint, 65534 = kind-28 PLC base device).
+-- Site data (devices, kinds, routes, gates, cells) is not seeded here: the
+-- device rows the code names (1001 = AGV kind 6 with its TCP endpoint,
+-- 65534 = kind-28 PLC base block) are entered with SystemConfig.
