@@ -289,6 +289,11 @@ namespace SystemConfig
                         conStr = "Provider=" + tbserver.Text.Trim() + ";Data Source=" + tbdbService.Text.Trim() +
                         " ; User ID= " + tbuid.Text.Trim() + " ; Password=" + Pwd + " ; MAX Pool Size = 512 ";
                         break;
+                    case "NpgsqlDBFactory":
+                        // Npgsql takes the SQL Server key names but rejects "MAX Pool Size".
+                        conStr = "Server = " + tbserver.Text.Trim() + " ; uid = " + tbuid.Text.Trim() +
+                        " ; pwd =" + Pwd + "; database = " + tbdbService.Text.Trim();
+                        break;
                 }
                 dbo.SetValue(EleName, conStr);
                 // OK exits the whole application so the new string is read on the next start;
