@@ -169,7 +169,7 @@ namespace SystemConfig
                 // After saving, the grid shows only the row just written; the column aliases set
                 // the grid headers.
                 sSQL = "SELECT F_LaneGateDeviceIndex AS 出入口处对应的设备索引,F_LaneIndex AS 巷道对应的设备索引,"
-                   + " F_ZXY AS  \"出入口ｚ-ｘ-ｙ坐标\", F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate"
+                   + " F_ZXY AS  [出入口ｚ-ｘ-ｙ坐标], F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate"
                    + " where  F_LaneGateDeviceIndex=" + Convert.ToInt32(tbLaneGateDeviceIndex.Text) + "";
                 System.Data.DataSet ds = dbo.ExceSQL(sSQL);
                 this.dataGridView1.DataSource = ds.Tables[0].DefaultView;
@@ -199,7 +199,7 @@ namespace SystemConfig
                 fieldname = "F_LaneIndex";
             else fieldname = "F_LaneGateDeviceIndex";
             string sSQL = "SELECT F_LaneGateDeviceIndex AS 出入口处对应的设备索引,F_LaneIndex AS 巷道对应的设备索引,"
-                         + " F_ZXY AS  \"出入口ｚ-ｘ-ｙ坐标\", F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate"
+                         + " F_ZXY AS  [出入口ｚ-ｘ-ｙ坐标], F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate"
                          + " where  " + fieldname + "='" + Convert.ToInt32(tbContent.Text) + "'";
             System.Data.DataSet ds = dbo.ExceSQL(sSQL);
             this.dataGridView1.DataSource = ds.Tables[0].DefaultView;
@@ -256,7 +256,7 @@ namespace SystemConfig
         private void button2_Click(object sender, EventArgs e)
         {
             string sSQL = "SELECT F_LaneGateDeviceIndex AS 出入口处对应的设备索引,F_LaneIndex AS 巷道对应的设备索引,"
-                          + " F_ZXY AS  \"出入口ｚ-ｘ-ｙ坐标\", F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate";
+                          + " F_ZXY AS  [出入口ｚ-ｘ-ｙ坐标], F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate";
             System.Data.DataSet ds = dbo.ExceSQL(sSQL);
             this.dataGridView1.DataSource = ds.Tables[0].DefaultView;
         }
