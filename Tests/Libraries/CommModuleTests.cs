@@ -116,12 +116,13 @@ namespace Tests.Libraries
             // Order 3 (stop) with no AGV task on record: 'K', 0, 65535.
             for (int i = 0; i < 4; i++) Assert.False(sdo.SendDeviceOrder(1, 9950, 3, 9902, 0, 0, 0, 0, 0, 0));
 
+            listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Assert.False(sdo.SendDeviceOrder(1, 9950, 3, 9902, 0, 0, 0, 0, 0, 0));
             Assert.Contains("三次连接失败", sdo.CommLayerError);
 
             CClientTCPIP.TcpIPInitCount = 0;
-            Assert.True(sdo.SendDeviceOrder(1, 9950, 3, 9902, 0, 0, 0, 0, 0, 0));
+            Assert.True(sdo.SendDeviceOrder(1, 9950, 3, 9902, 0, 0, 0, 0, 0, 0), sdo.CommLayerError);
             Assert.Equal(new byte[] { 0x4B, 0, 0xFF, 0xFF, 0xFF, 0xFF }, Receive(listener, 6));
             listener.Stop();
         }
