@@ -1,5 +1,6 @@
 using System;
 using System.Net.Sockets;
+using System.Threading;
 using SocketsTCPIP;
 using SocketsTCPIPServer;
 using Xunit;
@@ -19,7 +20,10 @@ namespace Tests.Devices
             {
                 // 003's order 4 frame: 'H', task 500, gate address 12, 0xFFFF, AGV 3
                 byte[] order = { 0x48, 0x00, 0xF4, 0x01, 0x0C, 0x00, 0xFF, 0xFF, 0x03, 0x00 };
-                Assert.True(CClientTCPIP.Send("127.0.0.1", 1000, order), CClientTCPIP.TcpError);
+                // The server calls Listen on its own thread: the first connect may come before it.
+                bool sent = false;
+                for (int i = 0; i < 3 && !(sent = CClientTCPIP.Send("127.0.0.1", 1000, order)); i++) Thread.Sleep(200);
+                Assert.True(sent, CClientTCPIP.TcpError);
                 byte[] reply = new byte[12];
                 int got = 0;
                 CClientTCPIP.ClientSocket.ReceiveTimeout = 5000;
@@ -32,6 +36,7 @@ namespace Tests.Devices
                 server.EndListen();
                 CClientTCPIP.ClientSocket.Close();
                 CClientTCPIP.IfInit = false;
+                CClientTCPIP.TcpIPInitCount = 0;
             }
         }
     }
