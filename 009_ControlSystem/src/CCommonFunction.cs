@@ -1194,7 +1194,7 @@ namespace ControlSystem
                             // shows rows that might still be rolled back.
                             if (CStaticClass.RealRefresh == true)//如果当前窗口有效，则实时刷新监控
                             {
-                                FrmControlMonitor.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
+                                FrmTaskList.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
                             }
                         }
                         catch (Exception e)
@@ -1425,7 +1425,7 @@ namespace ControlSystem
                         dbo.ExceSQL("update T_Manage_Task set FIntoStepOK='1' where FID=" + managerTaskIndex + " and F_ManageTaskKindIndex=" + managerTaskKindIndex + "");
                         if (CStaticClass.RealRefresh == true)//如果当前窗口有效，则实时刷新监控
                         {
-                            FrmControlMonitor.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
+                            FrmTaskList.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
                         }
                     }
                     catch (Exception e)

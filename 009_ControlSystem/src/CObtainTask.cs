@@ -632,7 +632,7 @@ namespace ControlSystem
                     if (FCTaskBusy > 0)
                     {
                         if(CStaticClass.RealRefresh)
-                         FrmControlMonitor.FormInstance.ManagerRefresh(dbo.ExceSQL("select * from V_Manage_Task where " + CStaticClass.Manstatus).Tables[0].DefaultView);
+                         FrmTaskList.FormInstance.ManagerRefresh(dbo.ExceSQL("select * from V_Manage_Task where " + CStaticClass.Manstatus).Tables[0].DefaultView);
                         return FCTaskBusy;
                     }
                     {

@@ -20,6 +20,12 @@ namespace ControlSystem
 
         public void ManagerRefresh(Object dataSource)
         {
+            // CObtainTask calls this from its own thread: the grid is rebound on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<Object>(ManagerRefresh), dataSource);
+                return;
+            }
             // The table comparison decides whether the grid rebinds. Equal content keeps the
             // current binding. Both the new source and the grid's current source must be
             // DataViews, or the casts throw.
@@ -36,6 +42,11 @@ namespace ControlSystem
 
         public void MonitorRefresh(Object dataSource)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new Action<Object>(MonitorRefresh), dataSource);
+                return;
+            }
             if (CompareDataTable(((DataView)dataSource).Table, ((DataView)this.dgvMonitor.DataSource).Table))
             {
                 //此处是数据无改变
