@@ -201,6 +201,8 @@ namespace DBFactory
 		}
 		public void Close()
 		{
+		lock(this)
+		{
 			try
 			{
 				if(_dbconn.State==ConnectionState.Open)
@@ -213,6 +215,7 @@ namespace DBFactory
 				_DBConnInfo=ex.Message;
 				throw ex;
 			}
+		}
 		}
 		public void TransBegin(IsolationLevel LockAction) 
 		{ 
@@ -264,6 +267,10 @@ namespace DBFactory
 		} 
 		public DataSet ExceSQL(string sql)
 		{
+		// The workers and the forms share the static handles across threads: one statement at a time
+		// per connection (also in ExecuteSql, GetSingle and Close).
+		lock(this)
+		{
 			DataSet ds;
 			try
 			{
@@ -291,6 +298,7 @@ namespace DBFactory
 				ds=null;
 			}
 
+		}
 		}
 
 		public int GetMaxID(string FieldName,string TableName)  
@@ -342,6 +350,8 @@ namespace DBFactory
 
 		public int ExecuteSql(string SQLString) 
 		{ 
+		lock(this)
+		{
 			using (IDbCommand cmd=_dbf.GetDBCommand(SQLString,_dbconn)) 
 			{ 
 				try 
@@ -360,6 +370,7 @@ namespace DBFactory
 					throw E; 
 				} 
 			} 
+		}
 		} 
 		public int ExecuteSqlByTime(string SQLString,int Times) 
 		{ 
@@ -493,6 +504,8 @@ namespace DBFactory
 		}
 		public object GetSingle(string SQLString) 
 		{ 
+		lock(this)
+		{
 			using (IDbCommand cmd=_dbf.GetDBCommand(SQLString,_dbconn)) 
 			{ 
 				try 
@@ -514,6 +527,7 @@ namespace DBFactory
 					throw new Exception(E.Message); 
 				} 
 			} 
+		}
 		} 
 		public IDataReader ExecuteReader(string strSQL) 
 		{ 

@@ -427,6 +427,10 @@ namespace ControlSystem
                         // "Provider" key read at load.
                         SetValue = "Provider=" + this.tbserver.Text.Trim() + ";Data Source=" + this.tbdbService.Text.Trim() + " ; User ID= " + this.tbuid.Text.Trim() + " ; Password=" + pwd + " ; MAX Pool Size = 512 ";
                         break;
+                    case "NpgsqlDBFactory":
+                        // Npgsql takes the SQL Server keywords, but not "MAX Pool Size".
+                        SetValue = "Server = " + this.tbserver.Text.Trim() + " ; uid = " + this.tbuid.Text.Trim() + " ; pwd =" + pwd + "; database = " + this.tbdbService.Text.Trim() + " ";
+                        break;
                     default:
                         break;
 
