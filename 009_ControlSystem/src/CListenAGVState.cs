@@ -536,7 +536,8 @@ namespace ControlSystem
                 mythread = new Thread(new ThreadStart(BeginListen));
                 mythread.IsBackground = true;
             }
-            if (mythread.ThreadState == ThreadState.Unstarted)
+            // IsBackground adds the Background flag to the state, so Unstarted is tested as a flag.
+            if ((mythread.ThreadState & ThreadState.Unstarted) != 0)
             {
                 mythread.Start();
             }

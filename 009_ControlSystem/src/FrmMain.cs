@@ -64,6 +64,16 @@ namespace ControlSystem
                 this.Close();
                 return;
             }
+            StartUp();
+        }
+
+        /// <summary>
+        /// 加载缓存，创建监控界面和任务列表，启动各线程
+        /// </summary>
+        private void StartUp()
+        {
+            // A method of its own: Mono initialises the classes a method uses when it compiles it,
+            // and CStaticClass must not be initialised before the settings are checked.
             //加载设备信息、本位机IO状态码和设备故障信息
             CGetInfo.AddIOControlStatus();
             CGetInfo.AddDeviceInfo();
@@ -90,13 +100,21 @@ namespace ControlSystem
             // Only a completed start-up has workers to end.
             if (notifyIcon1.Visible == true)
             {
-                timerOrder.Enabled = false;
-                CListenAGVState.EndListen();
-                CObtainTask.EndListen();
-                CDisassembleTask.EndListen();
-                CParsePLCData.EndListen();
-                notifyIcon1.Visible = false;
+                EndWorkers();
             }
+        }
+
+        /// <summary>
+        /// 停止定时器，结束各线程
+        /// </summary>
+        private void EndWorkers()
+        {
+            timerOrder.Enabled = false;
+            CListenAGVState.EndListen();
+            CObtainTask.EndListen();
+            CDisassembleTask.EndListen();
+            CParsePLCData.EndListen();
+            notifyIcon1.Visible = false;
         }
 
         /// <summary>

@@ -1,0 +1,87 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using ControlSystem;
+using DBFactory;
+using Model;
+using Xunit;
+
+namespace Tests.ControlSystem
+{
+    public class StartupTests
+    {
+        static Thread Worker(Type worker)
+        {
+            return (Thread)worker.GetField("mythread", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        }
+
+        // FrmMain's start-up loads the caches, points devinfo28 at the PLC block device and starts
+        // the workers; closing the main window ends them.
+        [Fact]
+        public void StartupLoadsCachesStartsWorkersAndClosingEndsThem()
+        {
+            DBOperator dbo = new DBOperator();
+            dbo.ExceSQL("DELETE FROM T_Base_Device WHERE F_DeviceIndex=65534");
+            dbo.ExceSQL("INSERT INTO T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName,F_CommType,F_DBW2Address,F_DBWGetLength) VALUES (65534,28,'PLC','OPCClient',0,64)");
+            CGetInfo.DeviceInfo = null;
+            CGetInfo.DeviceErrors = null;
+            CGetInfo.IOControlStatus = null;
+            CStaticClass.devinfo28 = null;
+            FrmTaskList.FormInstance = null;
+            try
+            {
+                FrmMain frm = FrmMain.FormInstance;
+                frm.Show();
+                Assert.NotNull(CGetInfo.IOControlStatus);
+                Assert.NotNull(CGetInfo.DeviceErrors);
+                Assert.Equal(65534, CStaticClass.devinfo28.DeviceIndex);
+                Assert.True(frm.notifyIcon1.Visible);
+                Thread[] workers = { Worker(typeof(CParsePLCData)), Worker(typeof(CObtainTask)), Worker(typeof(CDisassembleTask)), Worker(typeof(CListenAGVState)) };
+                Assert.All(workers, t => Assert.True(t.IsAlive));
+
+                frm.Close();
+                Assert.All(workers, t => Assert.True(t.Join(10000)));
+                Assert.False(frm.notifyIcon1.Visible);
+            }
+            finally
+            {
+                FrmTaskList.FormInstance = null;
+                dbo.ExceSQL("DELETE FROM T_Base_Device WHERE F_DeviceIndex=65534");
+            }
+        }
+
+        // A worker's status message is written to tsStatus on the UI thread.
+        [Fact]
+        public void StatusTextFromWorkerThreadReachesTsStatus()
+        {
+            FrmControlMonitor mon = FrmControlMonitor.FormInstance;
+            mon.Show();
+            MDevice devinfo28 = CStaticClass.devinfo28;
+            CStaticClass.devinfo28 = null;
+            Control.CheckForIllegalCrossThreadCalls = true;
+            Exception error = null;
+            try
+            {
+                Thread worker = new Thread(() =>
+                {
+                    try { CStaticClass.GetAllReturns(); }
+                    catch (Exception ex) { error = ex; }
+                });
+                worker.Start();
+                while (worker.IsAlive)
+                {
+                    Application.DoEvents();
+                }
+                Assert.Null(error);
+                Assert.StartsWith("取得所有光电开关的信号时：", mon.GetObjectText("tsStatus"));
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+                CStaticClass.devinfo28 = devinfo28;
+                mon.Close();
+            }
+        }
+    }
+}
