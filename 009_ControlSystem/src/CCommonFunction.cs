@@ -1908,11 +1908,11 @@ namespace ControlSystem
                         if (DeviceOrder == 3)//放货时
                         {
                             string[] Monitor = Model.CGeneralFunction.GetDoubleForkMonitorInfo(MonirotIdx, 1001);//查找relive时num1监控任务标识字符串值
-                            Model.CGeneralFunction.ActionComplete(1001, MonirotIdx, 0);
+                            new CGetState().ActionComplete(1001, MonirotIdx, 0);
                             devinfo = CGetInfo.GetDeviceInfo(1001);
                             if (devinfo.IfCorrelDoubleFork == "1" && Monitor != null)
                             {
-                                Model.CGeneralFunction.ActionComplete(1001, Convert.ToInt32(Monitor[0]), 0);
+                                new CGetState().ActionComplete(1001, Convert.ToInt32(Monitor[0]), 0);
                             }
                         }
                         else//非放货直接修改堆垛机状态
