@@ -121,6 +121,23 @@ namespace Tests.ControlState
         }
 
         [Fact]
+        public void SimulatedRunCompletesOnlyTheStepTheDeviceReports()
+        {
+            Task(96031, 2, 2, "9601:-", "9602:-", new[] { 96031, 9601, 0 }, new[] { 96032, 9602, 0 });
+            using (FrmModifyMonitor f = new FrmModifyMonitor())
+            {
+                Select(f, "dgvMonitor", "设备指令索引", 96031, "cmMonitor_Opening");
+                CStaticClass.RealRefresh = false;// the monitor screen is not under test
+                try { Ui.Invoke(f, "TSMSimulateRun_Click"); }
+                finally { CStaticClass.RealRefresh = true; }
+            }
+            Assert.Null(One("select F_MonitorIndex from T_Monitor_Task where F_MonitorIndex=96031"));
+            Assert.Equal(0, Convert.ToInt32(One("select F_Status from T_Monitor_Task where F_MonitorIndex=96032")));
+            Assert.Equal(0, Convert.ToInt32(One("select F_LockedState from T_Base_Device where F_DeviceIndex=9601")));
+            Assert.Equal(1, Convert.ToInt32(One("select FSTATUS from T_Manage_Task where FID=96031 and F_ManageTaskKindIndex=2")));
+        }
+
+        [Fact]
         public void ManageTaskCompletedFromManageScreenFreesItsStartCell()
         {
             // An automatic (kind 2) outbound task: one step running, one waiting.
