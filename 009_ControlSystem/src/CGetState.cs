@@ -22,9 +22,9 @@ namespace ControlSystem
     /// </summary>
     public enum enumDeviceOP
     {
-        // PLC state word 2 (CParsePLCData.SetDeviceState, CParseStack): 0 idle, 1 running, 2 the
-        // command is done and the device stands idle at its end position (cached as RunState 5),
-        // 30 and above are the faults of T_Base_Device_State (F_DeviceErrorIndex>=30).
+        // The PLC state word as CParsePLCData.SetDeviceState and CParseStack read it: 0 idle,
+        // 1 running, 2 HOME位 (the goods are at the device's end position and it is free again,
+        // cached as RunState 5 有物空闲), 30 and above the faults of T_Base_Device_State.
         State_ActionComplete = 2//动作完成
     }
 
