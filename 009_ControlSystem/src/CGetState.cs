@@ -210,8 +210,8 @@ namespace ControlSystem
             }
             if (CStaticClass.RealRefresh == true)//如果当前窗口有效，则实时刷新监控
             {
-                FrmControlMonitor.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
-                FrmControlMonitor.FormInstance.ManagerRefresh(dbo.ExceSQL("select * from V_Manage_Task where " + CStaticClass.Manstatus).Tables[0].DefaultView);
+                FrmTaskList.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
+                FrmTaskList.FormInstance.ManagerRefresh(dbo.ExceSQL("select * from V_Manage_Task where " + CStaticClass.Manstatus).Tables[0].DefaultView);
             }
         }
     }
