@@ -117,6 +117,7 @@ namespace ControlSystem
             button2.TabIndex = 225;
             button2.Text = "显示全部";
             button2.UseVisualStyleBackColor = true;
+            button2.Click += new System.EventHandler(button2_Click);
             // 
             // label_ManageTask
             // 

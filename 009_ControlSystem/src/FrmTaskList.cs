@@ -190,6 +190,13 @@ namespace ControlSystem
             MonitorTaskFilte();
         }
 
+        private void button2_Click(object sender, EventArgs e)
+        {
+            // 显示全部: drops the search condition.
+            CStaticClass.Monstatus = " F_Status<>-1 ";
+            MonitorTaskFilte();
+        }
+
         private void textBox_KeyWord_SelectedIndexChanged(object sender, EventArgs e)
         {
 
