@@ -411,9 +411,7 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            // The file name comes from the current culture's short date format, so the same day
-            // can map to different names under different regional settings.
-            string mydate = DateTime.Today.ToShortDateString();
+            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
 
             // The bool from WriteCommLog is dropped, so a failed write is not reported to the
             // caller.
@@ -442,7 +440,7 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            string mydate = DateTime.Today.ToShortDateString();
+            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -468,7 +466,7 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            string mydate = DateTime.Today.ToShortDateString();
+            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -481,7 +479,7 @@ namespace ControlSystem
         {
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + message;
 
-            string mydate = DateTime.Today.ToShortDateString();
+            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
 
             CCarryConvert.WriteCommLog(mydate, textline);
 
@@ -494,7 +492,7 @@ namespace ControlSystem
         {
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + message;
 
-            string mydate = DateTime.Today.ToShortDateString();
+            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -541,9 +539,8 @@ namespace ControlSystem
                     for (long k = myKetDays; k <= 100; k++)
                     {
                         filepath = DarkCasketFolder;
-                        // Names are rebuilt with the same short-date format used when writing, so
-                        // a change in regional settings leaves older files unmatched.
-                        mydate = DateTime.Today.AddDays(0 - k).ToShortDateString();
+                        // Names are rebuilt with the same date format used when writing.
+                        mydate = DateTime.Today.AddDays(0 - k).ToString("yyyy-MM-dd");
                         for (int i = 1; i <= 99; i++)
                         {
 
