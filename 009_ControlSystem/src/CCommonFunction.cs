@@ -1194,7 +1194,7 @@ namespace ControlSystem
                             // shows rows that might still be rolled back.
                             if (CStaticClass.RealRefresh == true)//如果当前窗口有效，则实时刷新监控
                             {
-                                FrmControlMonitor.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
+                                FrmTaskList.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
                             }
                         }
                         catch (Exception e)
@@ -1425,7 +1425,7 @@ namespace ControlSystem
                         dbo.ExceSQL("update T_Manage_Task set FIntoStepOK='1' where FID=" + managerTaskIndex + " and F_ManageTaskKindIndex=" + managerTaskKindIndex + "");
                         if (CStaticClass.RealRefresh == true)//如果当前窗口有效，则实时刷新监控
                         {
-                            FrmControlMonitor.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
+                            FrmTaskList.FormInstance.MonitorRefresh(dbo.ExceSQL("select * from V_Monitor_Task where " + CStaticClass.Monstatus).Tables[0].DefaultView);
                         }
                     }
                     catch (Exception e)
@@ -1908,11 +1908,11 @@ namespace ControlSystem
                         if (DeviceOrder == 3)//放货时
                         {
                             string[] Monitor = Model.CGeneralFunction.GetDoubleForkMonitorInfo(MonirotIdx, 1001);//查找relive时num1监控任务标识字符串值
-                            Model.CGeneralFunction.ActionComplete(1001, MonirotIdx, 0);
+                            new CGetState().ActionComplete(1001, MonirotIdx, 0);
                             devinfo = CGetInfo.GetDeviceInfo(1001);
                             if (devinfo.IfCorrelDoubleFork == "1" && Monitor != null)
                             {
-                                Model.CGeneralFunction.ActionComplete(1001, Convert.ToInt32(Monitor[0]), 0);
+                                new CGetState().ActionComplete(1001, Convert.ToInt32(Monitor[0]), 0);
                             }
                         }
                         else//非放货直接修改堆垛机状态

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using ControlSystem;
+using Xunit;
+
+namespace Tests.ControlSystem
+{
+    public class TaskListTests
+    {
+        // 显示全部 drops the condition of a search, so the step list shows every step again.
+        [Fact]
+        public void ShowAllDropsTheSearchCondition()
+        {
+            FrmTaskList.FormInstance = null;
+            FrmTaskList frm = FrmTaskList.FormInstance;
+            frm.Show();
+            try
+            {
+                CStaticClass.Monstatus = " 调度任务索引='0' ";
+                Button showAll = (Button)typeof(FrmTaskList).GetField("button2", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frm);
+                showAll.PerformClick();
+                Assert.Equal(" F_Status<>-1 ", CStaticClass.Monstatus);
+            }
+            finally
+            {
+                frm.Close();
+                FrmTaskList.FormInstance = null;
+            }
+        }
+
+        // ControlSystem's own log copy names each day's file by the date, whatever the culture's
+        // short date pattern holds (a '/' in it made a path of folders that don't exist).
+        [Fact]
+        public void CommLogIsWrittenUnderTheDaysName()
+        {
+            global::ControlSystem.CCarryConvert.WriteDarkCasket("CControl", "SendDeviceOrder", "91001", new byte[] { 7, 9 });
+            string[] logs = Directory.GetFiles(Path.Combine(Environment.CurrentDirectory, "DarkCasket"), DateTime.Today.ToString("yyyy-MM-dd") + "??.log");
+            Assert.Contains(logs, log => File.ReadAllText(log).Contains("-7-9"));
+        }
+    }
+}
