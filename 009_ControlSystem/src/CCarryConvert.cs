@@ -411,7 +411,9 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
+            // The file name comes from the current culture's short date format, so the same day
+            // can map to different names under different regional settings.
+            string mydate = DateTime.Today.ToShortDateString();
 
             // The bool from WriteCommLog is dropped, so a failed write is not reported to the
             // caller.
@@ -440,7 +442,7 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
+            string mydate = DateTime.Today.ToShortDateString();
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -466,7 +468,7 @@ namespace ControlSystem
 
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + tmpLongString;
 
-            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
+            string mydate = DateTime.Today.ToShortDateString();
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -479,7 +481,7 @@ namespace ControlSystem
         {
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + message;
 
-            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
+            string mydate = DateTime.Today.ToShortDateString();
 
             CCarryConvert.WriteCommLog(mydate, textline);
 
@@ -492,7 +494,7 @@ namespace ControlSystem
         {
             string textline = DateTime.Now.ToLongTimeString() + "**" + interfacename + "**" + ordername + "**" + addr_port + "**" + message;
 
-            string mydate = DateTime.Today.ToString("yyyy-MM-dd");
+            string mydate = DateTime.Today.ToShortDateString();
 
             CCarryConvert.WriteCommLog(DarkCasketFolder, mydate, textline);
 
@@ -539,8 +541,9 @@ namespace ControlSystem
                     for (long k = myKetDays; k <= 100; k++)
                     {
                         filepath = DarkCasketFolder;
-                        // Names are rebuilt with the same date format used when writing.
-                        mydate = DateTime.Today.AddDays(0 - k).ToString("yyyy-MM-dd");
+                        // Names are rebuilt with the same short-date format used when writing, so
+                        // a change in regional settings leaves older files unmatched.
+                        mydate = DateTime.Today.AddDays(0 - k).ToShortDateString();
                         for (int i = 1; i <= 99; i++)
                         {
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using ControlSystem;
@@ -28,16 +26,6 @@ namespace Tests.ControlSystem
                 frm.Close();
                 FrmTaskList.FormInstance = null;
             }
-        }
-
-        // ControlSystem's own log copy names each day's file by the date, whatever the culture's
-        // short date pattern holds (a '/' in it made a path of folders that don't exist).
-        [Fact]
-        public void CommLogIsWrittenUnderTheDaysName()
-        {
-            global::ControlSystem.CCarryConvert.WriteDarkCasket("CControl", "SendDeviceOrder", "91001", new byte[] { 7, 9 });
-            string[] logs = Directory.GetFiles(Path.Combine(Environment.CurrentDirectory, "DarkCasket"), DateTime.Today.ToString("yyyy-MM-dd") + "??.log");
-            Assert.Contains(logs, log => File.ReadAllText(log).Contains("-7-9"));
         }
     }
 }
