@@ -199,16 +199,13 @@ namespace Tests.SystemConfig
         {
             string config = typeof(DBOperator).Assembly.Location + ".config";
             string original = File.ReadAllText(config);
-            var conn = new System.Data.Common.DbConnectionStringBuilder { ConnectionString = new DBOperator(false).GetValue("ManConnString") };
             try
             {
                 using (FrmConnectDB frm = new FrmConnectDB { ConnectType = "Manage" })
                 {
                     frm.Show();
+                    // The database, user and password stand as Load read them from the file.
                     Ui.Set(frm, "tbserver", "127.0.0.1");
-                    Ui.Set(frm, "tbdbService", conn["Database"].ToString());
-                    Ui.Set(frm, "tbuid", conn["Username"].ToString());
-                    Ui.Set(frm, "tbpwd", conn["Password"].ToString());
                     Ui.Click(frm, "btOK_Click", answer: t => t.Contains("重新启动") ? DialogResult.Cancel : DialogResult.OK);
                 }
                 Assert.NotEqual(original, File.ReadAllText(config));
