@@ -670,6 +670,8 @@ namespace DBFactory
 		} 
 		public DataSet Query(string SQLString,params IDbDataParameter[] cmdParms) 
 		{ 
+		lock(this)
+		{
 			IDbCommand cmd=_dbf.GetDBCommand(); 
 			PrepareCommand(cmd,_dbconn,null,SQLString,cmdParms); 
 			IDataAdapter ada=_dbf.GetDataAdapter(cmd); 
@@ -684,7 +686,18 @@ namespace DBFactory
 				throw new Exception(ex.Message); 
 			}
 			return ds; 
+		}
 		} 
+		/// <summary>
+		/// 生成当前数据库工厂的命令参数，供带参数的Query、ExecuteSql、Exists、GetSingle使用
+		/// </summary>
+		public IDbDataParameter GetParameter(string ParameterName,object Value)
+		{
+			IDbDataParameter para=_dbf.GetParameter();
+			para.ParameterName=ParameterName;
+			para.Value=Value;
+			return para;
+		}
 		private void PrepareCommand(IDbCommand cmd, IDbConnection conn, IDbTransaction trans, string cmdText, IDbDataParameter[] cmdParms) 
 		{ 
 			Open();

@@ -107,12 +107,12 @@ namespace ControlSystem
         {
             dgvCell.Rows.Clear();
             dgvCell.Columns.Clear();
-            string sql = "SELECT FCELLCODE,F_Z,F_X,F_Y,FCELLSTATUS,FRUNSTATUS FROM ST_CELL WHERE FLaneWay=" + Convert.ToInt32(_laneway);
+            string sql = "SELECT FCELLCODE,F_Z,F_X,F_Y,FCELLSTATUS,FRUNSTATUS FROM ST_CELL WHERE FLaneWay=@laneway";
             if (_wareHouse != null && _wareHouse != "")
             {
-                sql += " and FWAREHOUSE='" + _wareHouse.Replace("'", "''") + "'";
+                sql += " and FWAREHOUSE=@warehouse";
             }
-            DataView dv = dbo.ExceSQL(sql + " order by F_Z asc,F_Y desc,F_X asc").Tables[0].DefaultView;
+            DataView dv = dbo.Query(sql + " order by F_Z asc,F_Y desc,F_X asc", dbo.GetParameter("@laneway", Convert.ToInt32(_laneway)), dbo.GetParameter("@warehouse", _wareHouse)).Tables[0].DefaultView;
             int maxX = 0;
             for (int i = 0; i < dv.Count; i++)
             {

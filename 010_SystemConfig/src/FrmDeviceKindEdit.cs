@@ -48,11 +48,6 @@ namespace SystemConfig
             InitializeComponent();
         }
 
-        private static string SqlText(string value)
-        {
-            return value == null ? "" : value.Replace("'", "''");
-        }
-
         //查询
         private void btQuery_Click(object sender, EventArgs e)
         {
@@ -61,16 +56,19 @@ namespace SystemConfig
                 return;
             }
             string where;
+            object value;
             if (cbField.Text == "设备类型名称")
             {
-                where = "F_DeviceKindName = '" + SqlText(tbContent.Text) + "'";
+                where = "F_DeviceKindName = @value";
+                value = tbContent.Text;
             }
             else
             {
-                where = "F_DeviceKindIndex = " + Convert.ToInt32(tbContent.Text);
+                where = "F_DeviceKindIndex = @value";
+                value = Convert.ToInt32(tbContent.Text);
             }
             string sql = "SELECT F_DeviceKindIndex AS 设备类型索引,F_DeviceKindName AS 设备类型名称,F_GoodsMoveKindIndex AS 货物移动类型索引 FROM T_Base_Device_Kind where " + where;
-            DataSet dsQuery = dbo.ExceSQL(sql);
+            DataSet dsQuery = dbo.Query(sql, dbo.GetParameter("@value", value));
             dataGridView1.DataSource = dsQuery.Tables[0].DefaultView;
         }
 
@@ -106,15 +104,15 @@ namespace SystemConfig
             int kindIndex = Convert.ToInt32(textBox4.Text);
             int goodsMoveKind = Convert.ToInt32(comboBox1.Text);
             string sql;
-            bool exists = dbo.Exists("SELECT count(*) FROM T_Base_Device_Kind WHERE F_DeviceKindIndex = " + kindIndex);
+            bool exists = dbo.Exists("SELECT count(*) FROM T_Base_Device_Kind WHERE F_DeviceKindIndex = @kind", dbo.GetParameter("@kind", kindIndex));
             if (!exists)
             {
                 IfUpdate = false;
             }
             if (IfUpdate)
             {
-                sql = "update T_Base_Device_Kind set F_DeviceKindName='" + SqlText(textBox1.Text) + "',F_GoodsMoveKindIndex=" + goodsMoveKind + " where F_DeviceKindIndex=" + kindIndex;
-                dbo.ExceSQL(sql);
+                sql = "update T_Base_Device_Kind set F_DeviceKindName=@name,F_GoodsMoveKindIndex=@goodsmove where F_DeviceKindIndex=@kind";
+                dbo.ExecuteSql(sql, dbo.GetParameter("@name", textBox1.Text), dbo.GetParameter("@goodsmove", goodsMoveKind), dbo.GetParameter("@kind", kindIndex));
                 MessageBox.Show("设备类型信息修改成功！", "操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 IfUpdate = false;
             }
@@ -125,13 +123,13 @@ namespace SystemConfig
                     MessageBox.Show("设备类型索引不允许输入重复的值！", "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
-                sql = "INSERT INTO T_Base_Device_Kind (F_DeviceKindIndex,F_DeviceKindName,F_GoodsMoveKindIndex) VALUES (" + kindIndex + ",'" + SqlText(textBox1.Text) + "'," + goodsMoveKind + ")";
-                dbo.ExceSQL(sql);
+                sql = "INSERT INTO T_Base_Device_Kind (F_DeviceKindIndex,F_DeviceKindName,F_GoodsMoveKindIndex) VALUES (@kind,@name,@goodsmove)";
+                dbo.ExecuteSql(sql, dbo.GetParameter("@kind", kindIndex), dbo.GetParameter("@name", textBox1.Text), dbo.GetParameter("@goodsmove", goodsMoveKind));
                 MessageBox.Show("设备类型信息录入成功！", "操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             //再次查询新添加的记录
-            sql = "SELECT F_DeviceKindIndex AS 设备类型索引,F_DeviceKindName AS 设备类型名称,F_GoodsMoveKindIndex AS 货物移动类型索引 FROM T_Base_Device_Kind where F_DeviceKindIndex=" + kindIndex;
-            dataGridView1.DataSource = dbo.ExceSQL(sql).Tables[0].DefaultView;
+            sql = "SELECT F_DeviceKindIndex AS 设备类型索引,F_DeviceKindName AS 设备类型名称,F_GoodsMoveKindIndex AS 货物移动类型索引 FROM T_Base_Device_Kind where F_DeviceKindIndex=@kind";
+            dataGridView1.DataSource = dbo.Query(sql, dbo.GetParameter("@kind", kindIndex)).Tables[0].DefaultView;
         }
 
         //设备类型信息重置
@@ -182,7 +180,7 @@ namespace SystemConfig
             {
                 return;
             }
-            dbo.ExceSQL("delete from T_Base_Device_Kind where F_DeviceKindIndex =" + Convert.ToInt32(dataGridView1.CurrentRow.Cells[0].Value));
+            dbo.ExecuteSql("delete from T_Base_Device_Kind where F_DeviceKindIndex =@kind", dbo.GetParameter("@kind", Convert.ToInt32(dataGridView1.CurrentRow.Cells[0].Value)));
             this.button2_Click(sender, e);//刷新数据表
         }
 
