@@ -268,7 +268,7 @@ namespace DBFactory
 		public DataSet ExceSQL(string sql)
 		{
 		// The workers and the forms share the static handles across threads: one statement at a time
-		// per connection (also in ExecuteSql, GetSingle and Close).
+		// per connection (also in ExecuteSql(string), GetSingle(string), Query(string, params) and Close).
 		lock(this)
 		{
 			DataSet ds;

@@ -137,7 +137,7 @@ namespace ControlSystem
             }
             catch (Exception e)
             {
-                // The callers report it: CListenAGVState in TcpServerError, the screens in tsStatus.
+                // Reported by the caller: CListenAGVState in TcpServerError, FrmModifyManage in tsStatus.
                 throw e;
             }
         }

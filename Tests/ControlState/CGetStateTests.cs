@@ -23,8 +23,7 @@ namespace Tests.ControlState
             Clean();
             Sql("insert into T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName) values (9601,2,'测试输送机1'),(9602,2,'测试输送机2'),(9610,10,'测试巷道')");
             Sql("insert into ST_CELL (FID,FWAREHOUSE,FLaneWay,FCELLCODE,F_Z,F_X,F_Y,FCELLSTATUS,FRUNSTATUS) values " +
-                "(96101,'1',9610,'01-01-01',1,1,1,1,'0'),(96102,'1',9610,'01-02-01',1,2,1,0,'0')," +
-                "(96103,'1',9610,'01-01-02',1,1,2,0,'1'),(96104,'1',9610,'01-02-02',1,2,2,1,'0')");
+                "(96101,'1',9610,'01-01-01',1,1,1,1,'0'),(96102,'1',9610,'01-02-01',1,2,1,0,'0')");
             CGetInfo.AddDeviceInfo();
         }
 
