@@ -14,8 +14,9 @@ namespace OPCClient
     ///   byte 0      MessageIndex                     (reply byte 0: first status byte)
     ///   byte 1      Order                            (reply byte 1: state/error code)
     ///   bytes 2-3   TaskIndex, word                  (reply bytes 2-3: task number)
-    ///   bytes 4-15  StartX, StartY, StartZ, EndX, EndY, EndZ, one word each;
+    ///   bytes 4-15  StartX, StartY, StartZ, EndX, EndY, EndZ, one word each (0 to 65535);
     ///               the 5-argument order has ArrowDeviceIndex at bytes 4-5.
+    ///               (The reply's X and Y are read as 4 bytes each; the order has one word each.)
     /// The rest of the block is written as 0; fields beyond F_DBWSendLength are not written.
     /// </summary>
     public class CSendDeviceOrder : ISendDeviceOrder
@@ -124,15 +125,8 @@ namespace OPCClient
                     itemnames[i] = CGeneralFunction.DBSend + ",byte" + Convert.ToString(deviceinfo.Dbw1Address + i);
                     itemvalues[i] = block[i].ToString();
                 }
-                CCommonOPCClient.Hostname = AppSettings.GetValue("HostName");
-                CCommonOPCClient.ProgID = AppSettings.GetValue("OPCProgID");
                 CCommonOPCClient.PlcConnectionID = deviceinfo.S7Connection;
-                if (!CCommonOPCClient.SyncWriteAllItemValue(itemnames, itemvalues))
-                {
-                    _commLayerError = "OPCClient.CSendDeviceOrder.SendDeviceOrder：" + deviceinfo.S7Connection + CCommonOPCClient.OpcError;
-                    return false;
-                }
-                return true;
+                return WriteDBData(itemnames, itemvalues);
             }
             catch (Exception ex)
             {

@@ -14,10 +14,7 @@ namespace Opc
 {
     public class Specification
     {
-        private string _id;
-        private Specification(string id) { _id = id; }
-        public static readonly Specification COM_DA_20 = new Specification("COM_DA_20");
-        public override string ToString() { return _id; }
+        public static readonly Specification COM_DA_20 = new Specification();
     }
 
     public class ConnectData
@@ -63,7 +60,6 @@ namespace Opc.Da
         public static bool operator !=(Quality a, Quality b) { return a._code != b._code; }
         public override bool Equals(object obj) { return obj is Quality && ((Quality)obj)._code == _code; }
         public override int GetHashCode() { return _code; }
-        public override string ToString() { return _code == 0xC0 ? "good" : "bad"; }
     }
 
     public class Item : ItemIdentifier
@@ -76,7 +72,6 @@ namespace Opc.Da
 
     public class ItemValue : ItemIdentifier
     {
-        public ItemValue() { }
         public ItemValue(ItemIdentifier item)
         {
             ItemName = item.ItemName;
@@ -191,10 +186,9 @@ namespace Opc.Da
 
     public class Subscription : IDisposable
     {
-        private SubscriptionState _state;
         private List<Item> _items = new List<Item>();
 
-        public Subscription(SubscriptionState state) { _state = state; }
+        public Subscription(SubscriptionState state) { }
 
         public event DataChangedEventHandler DataChanged;
 
@@ -221,17 +215,12 @@ namespace Opc.Da
             return results;
         }
 
-        public IdentifiedResult[] RemoveItems(ItemIdentifier[] items)
+        public void RemoveItems(ItemIdentifier[] items)
         {
-            IdentifiedResult[] results = new IdentifiedResult[items.Length];
             for (int i = 0; i < items.Length; i++)
             {
                 _items.RemoveAll(delegate(Item it) { return Equals(it.ClientHandle, items[i].ClientHandle); });
-                results[i] = new IdentifiedResult();
-                results[i].ItemName = items[i].ItemName;
-                results[i].ClientHandle = items[i].ClientHandle;
             }
-            return results;
         }
 
         public ItemValueResult[] Read(Item[] items)
