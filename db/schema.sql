@@ -611,4 +611,4 @@ INSERT INTO T_Base_PRI (F_PRINo, F_PRIName, F_IfChecked) VALUES (0, '按优先�
 
 -- Site data (devices, kinds, routes, gates, cells) is not seeded here: the
 -- device rows the code names (1001 = AGV kind 6 with its TCP endpoint,
--- 65534 = kind-28 PLC base block) are entered with SystemConfig.
+-- 65534 = kind-28 PLC base block) are entered with SystemConfig, or by db/site.sql.
