@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using ControlSystem;
 using DBFactory;
@@ -42,9 +43,11 @@ namespace Tests.ControlState
             Sql("delete from T_Base_Device where F_DeviceIndex in (9601,9602,9610)");
         }
 
-        static void Sql(string sql)
+        /// <summary>Runs sql; values, when given, go in as its parameters @p0, @p1, ...</summary>
+        static void Sql(string sql, params object[] values)
         {
-            dbo.ExceSQL(sql);
+            if (values.Length == 0) dbo.ExceSQL(sql);
+            else dbo.ExecuteSql(sql, values.Select((v, i) => dbo.GetParameter("@p" + i, v)).ToArray());
         }
 
         static object One(string sql)
@@ -57,22 +60,22 @@ namespace Tests.ControlState
         {
             if (kind == 1)
             {
-                Sql("insert into IO_CONTROL (CONTROL_ID,STOCK_BARCODE,CONTROL_STATUS) values (" + fid + ",'T" + fid + "'," + CGeneralFunction.TASKRUN + ")");
+                Sql("insert into IO_CONTROL (CONTROL_ID,STOCK_BARCODE,CONTROL_STATUS) values (@p0,@p1,@p2)", fid, "T" + fid, CGeneralFunction.TASKRUN);
             }
             string[] s = startDevCell.Split(':'), e = endDevCell.Split(':');
-            Sql("insert into T_Manage_Task (FID,F_ManageTaskKindIndex,FPALLETBARCODE,FCONTROLTASKTYPE,FSTARTDEVICE,FSTARTCELL,FENDDEVICE,FENDCELL,FSTATUS) values (" +
-                fid + "," + kind + ",'T" + fid + "'," + type + "," + s[0] + ",'" + s[1] + "'," + e[0] + ",'" + e[1] + "',1)");
+            Sql("insert into T_Manage_Task (FID,F_ManageTaskKindIndex,FPALLETBARCODE,FCONTROLTASKTYPE,FSTARTDEVICE,FSTARTCELL,FENDDEVICE,FENDCELL,FSTATUS) values (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,1)",
+                fid, kind, "T" + fid, type, int.Parse(s[0]), s[1], int.Parse(e[0]), e[1]);
             foreach (int[] st in steps)
             {
-                Sql("insert into T_Monitor_Task (F_MonitorIndex,F_ManageTaskIndex,F_ManageTaskKindIndex,F_DeviceIndex,F_DeviceCommandIndex,F_Status,F_TxtParam) values (" +
-                    st[0] + "," + fid + "," + kind + "," + st[1] + ",1," + st[2] + ",'T" + fid + "')");
-                Sql("update T_Base_Device set F_LockedState=" + st[0] + " where F_DeviceIndex=" + st[1]);
+                Sql("insert into T_Monitor_Task (F_MonitorIndex,F_ManageTaskIndex,F_ManageTaskKindIndex,F_DeviceIndex,F_DeviceCommandIndex,F_Status,F_TxtParam) values (@p0,@p1,@p2,@p3,1,@p4,@p5)",
+                    st[0], fid, kind, st[1], st[2], "T" + fid);
+                Sql("update T_Base_Device set F_LockedState=@p0 where F_DeviceIndex=@p1", st[0], st[1]);
             }
         }
 
         static int CellStatus(string code)
         {
-            return Convert.ToInt32(One("select FCELLSTATUS from ST_CELL where FLaneWay=9610 and FCELLCODE='" + code + "'"));
+            return Convert.ToInt32(dbo.GetSingle("select FCELLSTATUS from ST_CELL where FLaneWay=9610 and FCELLCODE=@code", dbo.GetParameter("@code", code)));
         }
 
         /// <summary>Shows every row of the screen's grid, selects the row whose column holds value and opens the context menu.</summary>

@@ -60,15 +60,15 @@ namespace Tests.ControlSystem
                 Assert.Equal(91002, Convert.ToInt32(steps[0]["F_NumParam4"]));
                 Assert.Equal("1", dbo.GetSingle("SELECT FIntoStepOK FROM T_Manage_Task WHERE FID=9101 AND F_ManageTaskKindIndex=1").ToString());
 
-                string step = "SELECT F_Status FROM T_Monitor_Task WHERE F_MonitorIndex=" + steps[0]["F_MonitorIndex"];
+                Func<object> step = () => dbo.GetSingle("SELECT F_Status FROM T_Monitor_Task WHERE F_MonitorIndex=@index", dbo.GetParameter("@index", steps[0]["F_MonitorIndex"]));
                 CControl cc = new CControl();
                 CStaticClass.AutoOrder = false;
                 cc.StartOrder();
-                Assert.Equal("0", dbo.GetSingle(step).ToString());
+                Assert.Equal("0", step().ToString());
 
                 CStaticClass.AutoOrder = true;
                 cc.StartOrder();
-                Assert.Equal("1", dbo.GetSingle(step).ToString());
+                Assert.Equal("1", step().ToString());
                 Assert.Equal(CGetInfo.GetIOControlStatus("TASKRUN").StatusID.ToString(), dbo.GetSingle("SELECT CONTROL_STATUS FROM IO_CONTROL WHERE CONTROL_ID=9101").ToString());
             }
             finally

@@ -14,7 +14,7 @@ namespace Tests.Database
         {
             dbo.ExecuteSql("delete from T_Monitor_Task where F_MonitorIndex=99901");
             // Inserts like the hand-command ones: F_Status, F_SendCount and the levels come from defaults.
-            int rows = dbo.ExecuteSql("insert into T_Monitor_Task (F_MonitorIndex,F_ManageTaskIndex,F_ManageTaskKindIndex,F_DeviceIndex,F_DeviceCommandIndex,F_StartTime) values (99901,20001,4,1001,2,'" + System.DateTime.Now + "')");
+            int rows = dbo.ExecuteSql("insert into T_Monitor_Task (F_MonitorIndex,F_ManageTaskIndex,F_ManageTaskKindIndex,F_DeviceIndex,F_DeviceCommandIndex,F_StartTime) values (99901,20001,4,1001,2,@time)", dbo.GetParameter("@time", System.DateTime.Now));
             Assert.Equal(1, rows);
             Assert.True(dbo.Exists("select count(*) from T_Monitor_Task where F_MonitorIndex='99901'"));
             Assert.Equal(0, (int)dbo.GetSingle("select F_Status from dbo.T_Monitor_Task where F_MonitorIndex=99901"));
@@ -31,7 +31,7 @@ namespace Tests.Database
         public void RolledBackTransactionLeavesNothingAndConnectionGoesOn()
         {
             dbo.TransBegin();
-            dbo.ExecuteSql("insert into IO_CONTROL_APPLY (CONTROL_ID,CONTROL_APPLY_TYPE,CREATE_TIME) values (99902,1,'" + System.DateTime.Now.ToString("u") + "')");
+            dbo.ExecuteSql("insert into IO_CONTROL_APPLY (CONTROL_ID,CONTROL_APPLY_TYPE,CREATE_TIME) values (99902,1,@time)", dbo.GetParameter("@time", System.DateTime.Now));
             Assert.True(dbo.Exists("select count(*) from IO_CONTROL_APPLY where CONTROL_ID=99902"));
             dbo.TransRollback();
             Assert.False(dbo.Exists("select count(*) from IO_CONTROL_APPLY where CONTROL_ID=99902"));

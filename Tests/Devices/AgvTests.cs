@@ -63,7 +63,8 @@ namespace Tests.Devices
                 { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.Contains("listening", agv.StandardOutput.ReadLine());
 
-            dbo.ExceSQL("insert into T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName,F_CommType,F_RemoteIP,F_RemotePort,F_LocalIP,F_LocalPort) values (1001,6,'AGV','SocketsTCPIP','127.0.0.1'," + port + ",'127.0.0.1'," + FreePort() + ")");
+            dbo.ExecuteSql("insert into T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName,F_CommType,F_RemoteIP,F_RemotePort,F_LocalIP,F_LocalPort) values (1001,6,'AGV','SocketsTCPIP','127.0.0.1',@remote,'127.0.0.1',@local)",
+                dbo.GetParameter("@remote", port), dbo.GetParameter("@local", FreePort()));
             dbo.ExceSQL("insert into T_Base_AGV_Gate (F_AGVGateDeviceIndex,F_Address,F_IfChannelLeft,F_UseAwayFork,F_Sequence) values (9931,12,'1','0',1)");
             dbo.ExceSQL("insert into T_Base_Route (F_RouteID,F_RouteKind,F_StartDevice,F_EndDevice,F_Status) values (9930,1,9931,1001,1)");
             dbo.ExceSQL("insert into T_Base_Route_Device (F_RouteIDSub,F_RouteID,F_DeviceIndex,F_SerialNumber) values (9930,9930,1001,1)");

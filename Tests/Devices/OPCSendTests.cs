@@ -27,18 +27,20 @@ namespace Tests.Devices
             CCommonOPCClient.ConnectCount = 0;
         }
 
-        void Device(int index, int kind, string values)
+        void Device(int index, int kind, object dbwAddress, int sendLength, int dbw2Address, int getLength)
         {
-            dbo.ExecuteSql("INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_CommType, F_S7Connection, F_DBWAddress, F_DBWSendLength, F_DBW2Address, F_DBWGetLength) VALUES ("
-                + index + ", " + kind + ", 'OPCClient', '" + conn + "', " + values + ")");
+            dbo.ExecuteSql("INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_CommType, F_S7Connection, F_DBWAddress, F_DBWSendLength, F_DBW2Address, F_DBWGetLength) VALUES "
+                + "(@index, @kind, 'OPCClient', @conn, @dbw, @sendLength, @dbw2, @getLength)",
+                dbo.GetParameter("@index", index), dbo.GetParameter("@kind", kind), dbo.GetParameter("@conn", conn), dbo.GetParameter("@dbw", dbwAddress),
+                dbo.GetParameter("@sendLength", sendLength), dbo.GetParameter("@dbw2", dbw2Address), dbo.GetParameter("@getLength", getLength));
             CGetInfo.AddDeviceInfo();
         }
 
         [Fact]
         public void AnOrderLandsInDB1AndAHandshakeByteIsReadBack()
         {
-            Device(9921, 2, "10, 16, 4, 6");
-            Device(9922, 28, "NULL, 0, 0, 12");
+            Device(9921, 2, 10, 16, 4, 6);
+            Device(9922, 28, null, 0, 0, 12);
             // The test host's Application.ExecutablePath is not ControlSystem.exe: connect under the
             // OPCProgID setting's value first.
             Assert.True(CCommonOPCClient.ConnectOPCServer("127.0.0.1", "OPC.SimaticNET"));

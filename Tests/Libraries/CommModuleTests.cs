@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using CommLayerFactory;
@@ -35,19 +36,26 @@ namespace Tests.Libraries
             CClientTCPIP.TcpIPInitCount = 0;
         }
 
-        void Device(int index, int kind, string commType, string columns, string values)
+        /// <summary>Runs sql with values as its parameters @p0, @p1, ...</summary>
+        void Sql(string sql, params object[] values)
         {
-            dbo.ExecuteSql("INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_CommType" + columns + ") VALUES ("
-                + index + ", " + kind + ", '" + commType + "'" + values + ")");
+            dbo.ExecuteSql(sql, values.Select((v, i) => dbo.GetParameter("@p" + i, v)).ToArray());
+        }
+
+        void Device(int index, int kind, string commType, string columns = "", params object[] values)
+        {
+            object[] all = new object[] { index, kind, commType }.Concat(values).ToArray();
+            Sql("INSERT INTO T_Base_Device (F_DeviceIndex, F_DeviceKindIndex, F_CommType" + columns + ") VALUES ("
+                + string.Join(", ", all.Select((v, i) => "@p" + i)) + ")", all);
             CGetInfo.AddDeviceInfo();
         }
 
         [Fact]
         public void CommModeCreateBuildsTheModuleTheCommTypeNames()
         {
-            Device(9901, 9, "IOControlStatus", "", "");
-            Device(9902, 6, "SocketsTCPIP", "", "");
-            Device(9903, 28, "OPCClient", "", "");
+            Device(9901, 9, "IOControlStatus");
+            Device(9902, 6, "SocketsTCPIP");
+            Device(9903, 28, "OPCClient");
             Assert.IsType<IOControlStatus.CGetDeviceState>(CommModeCreate.CreateGetDeviceState(9901));
             Assert.IsType<SocketsTCPIP.CSendDeviceOrder>(CommModeCreate.CreateSendDeviceOrder(9902));
             Assert.IsType<OPCClient.CGetDeviceState>(CommModeCreate.CreateGetDeviceState(9903));
@@ -56,21 +64,21 @@ namespace Tests.Libraries
         [Fact]
         public void CommModeCreateFailsForACommTypeWithoutModule()
         {
-            Device(9904, 2, "SocketsUDP", "", "");
+            Device(9904, 2, "SocketsUDP");
             Assert.Throws<FileNotFoundException>(() => CommModeCreate.CreateSendDeviceOrder(9904));
         }
 
         [Fact]
         public void IOControlStatusReportsAConfirmedOutboundTask()
         {
-            Device(9901, 9, "IOControlStatus", "", "");
+            Device(9901, 9, "IOControlStatus");
             dbo.ExecuteSql("INSERT INTO T_Monitor_Task (F_MonitorIndex, F_ManageTaskIndex, F_ManageTaskKindIndex, F_DeviceIndex) VALUES (9951, 9951, 1, 9901)");
-            dbo.ExecuteSql("INSERT INTO IO_CONTROL (CONTROL_ID, CONTROL_STATUS) VALUES (9951, " + CGeneralFunction.TASKOUTCONFIRM + ")");
+            Sql("INSERT INTO IO_CONTROL (CONTROL_ID, CONTROL_STATUS) VALUES (9951, @p0)", CGeneralFunction.TASKOUTCONFIRM);
             IGetDeviceState gds = CommModeCreate.CreateGetDeviceState(9901);
             Assert.Equal(new int[] { 0, CGeneralFunction.TASKOUTCONFIRM, 9951, 0, 0, 9901 }, gds.GetDeviceState(9901, 9951));
 
             // Not confirmed yet: no state.
-            dbo.ExecuteSql("UPDATE IO_CONTROL SET CONTROL_STATUS = " + CGeneralFunction.TASKWAIT + " WHERE CONTROL_ID = 9951");
+            Sql("UPDATE IO_CONTROL SET CONTROL_STATUS = @p0 WHERE CONTROL_ID = 9951", CGeneralFunction.TASKWAIT);
             Assert.Null(gds.GetDeviceState(9901, 9951));
         }
 
@@ -93,7 +101,7 @@ namespace Tests.Libraries
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            Device(9902, 6, "SocketsTCPIP", ", F_RemoteIP, F_RemotePort", ", '127.0.0.1', " + port);
+            Device(9902, 6, "SocketsTCPIP", ", F_RemoteIP, F_RemotePort", "127.0.0.1", port);
             dbo.ExecuteSql("INSERT INTO T_Base_AGV_Gate (F_AGVGateDeviceIndex, F_Address, F_IfChannelLeft, F_UseAwayFork) VALUES (9911, 12, '1', '0')");
             dbo.ExecuteSql("INSERT INTO T_Monitor_Task (F_MonitorIndex, F_ManageTaskIndex, F_ManageTaskKindIndex, F_DeviceIndex, F_AgvNo) VALUES (9950, 1, 1, 9902, 3)");
 
@@ -111,7 +119,7 @@ namespace Tests.Libraries
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Device(9902, 6, "SocketsTCPIP", ", F_RemoteIP, F_RemotePort", ", '127.0.0.1', " + port);
+            Device(9902, 6, "SocketsTCPIP", ", F_RemoteIP, F_RemotePort", "127.0.0.1", port);
             ISendDeviceOrder sdo = CommModeCreate.CreateSendDeviceOrder(9902);
             // Order 3 (stop) with no AGV task on record: 'K', 0, 65535.
             for (int i = 0; i < 4; i++) Assert.False(sdo.SendDeviceOrder(1, 9950, 3, 9902, 0, 0, 0, 0, 0, 0));
@@ -131,8 +139,8 @@ namespace Tests.Libraries
         public void OPCClientReadsADeviceBlockAndAString()
         {
             const string conn = "S7:[S7 connection_9]";
-            Device(9903, 28, "OPCClient", ", F_S7Connection, F_DBW2Address, F_DBWGetLength", ", '" + conn + "', 0, 8");
-            Device(9905, 7, "OPCClient", ", F_S7Connection, F_DBW2Address", ", '" + conn + "', 20");
+            Device(9903, 28, "OPCClient", ", F_S7Connection, F_DBW2Address, F_DBWGetLength", conn, 0, 8);
+            Device(9905, 7, "OPCClient", ", F_S7Connection, F_DBW2Address", conn, 20);
             // The test host's Application.ExecutablePath is not ControlSystem.exe, so its OPCProgID
             // setting is not there to find: connect under that setting's value first.
             Assert.True(CCommonOPCClient.ConnectOPCServer("127.0.0.1", "OPC.SimaticNET"));

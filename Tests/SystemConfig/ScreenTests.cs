@@ -22,12 +22,13 @@ namespace Tests.SystemConfig
 
         static void AddDevice(int index, int kind)
         {
-            Db.ExceSQL("insert into T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName) values (" + index + "," + kind + ",'测试" + index + "')");
+            Db.ExecuteSql("insert into T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName) values (@index,@kind,@name)",
+                Db.GetParameter("@index", index), Db.GetParameter("@kind", kind), Db.GetParameter("@name", "测试" + index));
         }
 
         static void AddKind(int kind)
         {
-            Db.ExceSQL("insert into T_Base_Device_Kind (F_DeviceKindIndex,F_DeviceKindName,F_GoodsMoveKindIndex) values (" + kind + ",'测试类型',1)");
+            Db.ExecuteSql("insert into T_Base_Device_Kind (F_DeviceKindIndex,F_DeviceKindName,F_GoodsMoveKindIndex) values (@kind,'测试类型',1)", Db.GetParameter("@kind", kind));
         }
 
         [Fact]
@@ -100,8 +101,10 @@ namespace Tests.SystemConfig
                 device.Show();
                 Ui.Click(device, "btDeviceKind_Click", f =>
                 {
+                    Ui.Get<TabControl>(f, "tabControl1").SelectedIndex = 1;
                     Ui.Click(f, "button2_Click");
                     Ui.Select(f, 9902);
+                    Assert.True(Ui.Get<Button>(f, "btSelectOK").Visible);
                     Ui.Click(f, "btSelectOK_Click");
                 });
                 Assert.Equal("9902", device.tbDeviceKindIndex.Text);
