@@ -50,21 +50,29 @@ namespace ControlSystem
 
         private void FrmMain_Load(object sender, EventArgs e)
         {
+            StartUp();
+        }
+
+        /// <summary>
+        /// 检查两个数据库连接配置，不能连接时打开连接配置界面并返回false
+        /// </summary>
+        /// <remarks>Program calls this before the main form is shown: a form closed in its own Load,
+        /// or by FrmConnectDB's Application.Exit, can't be shown afterwards.</remarks>
+        public bool ConnectDBsOK()
+        {
             // CStaticClass and the workers open their connections in static initialisers, so the
             // settings are checked before anything touches them.
             if (!ConnectDBOK("ConnString", "DBFactory"))
             {
                 ShowConnectDB("Monitor");
-                this.Close();
-                return;
+                return false;
             }
             if (!ConnectDBOK("ManConnString", "ManDBFactory"))
             {
                 ShowConnectDB("Manage");
-                this.Close();
-                return;
+                return false;
             }
-            StartUp();
+            return true;
         }
 
         /// <summary>

@@ -36,6 +36,11 @@ namespace ControlSystem
                 this.IsSingleInstance = true;
             }
 
+            protected override bool OnStartup(StartupEventArgs eventArgs)
+            {
+                return FrmMain.FormInstance.ConnectDBsOK();
+            }
+
             protected override void OnCreateMainForm()
             {
                 this.MainForm = FrmMain.FormInstance;

@@ -45,6 +45,18 @@ namespace SystemConfig
                 // The main form comes from FrmSystemConfig's shared instance rather than a new
                 // one.
                 this.MainForm = FrmSystemConfig.FormInstance;
+                // Under Mono, FrmConnectDB's Application.Exit disposes the main form from inside
+                // the dialog, and the quit it posts is lost with the main form's window: once the
+                // dialog has returned, the loop is ended here.
+                Form mainForm = this.MainForm;
+                System.Windows.Forms.Application.Idle += delegate
+                {
+                    if (mainForm.IsDisposed && this.ApplicationContext.MainForm != null)
+                    {
+                        this.ApplicationContext.MainForm = null;
+                        System.Windows.Forms.Application.Exit();
+                    }
+                };
             }
         }
     }

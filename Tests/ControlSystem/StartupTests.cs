@@ -1,11 +1,16 @@
 using System;
+using System.Collections.ObjectModel;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 using ControlSystem;
 using DBFactory;
+using Microsoft.VisualBasic.ApplicationServices;
 using Model;
 using Xunit;
+using Ui = Tests.ControlState.Ui;
 
 namespace Tests.ControlSystem
 {
@@ -48,6 +53,41 @@ namespace Tests.ControlSystem
             {
                 FrmTaskList.FormInstance = null;
                 dbo.ExceSQL("DELETE FROM T_Base_Device WHERE F_DeviceIndex=65534");
+            }
+        }
+
+        // The program's start checks the connections before the main window is shown: with a
+        // ManConnString that can't connect it opens FrmConnectDB for "Manage", and its 取消 ends
+        // the start without loading the main window (which had closed itself inside Load).
+        [Fact]
+        public void StartWithWrongManageConnectionOpensConnectDBAndNoMainWindow()
+        {
+            DBOperator config = new DBOperator(false);
+            string man = config.GetValue("ManConnString");
+            config.SetValue("ManConnString", Regex.Replace(man, "database *=[^;]*", "database = nosuch"));
+            object app = Activator.CreateInstance(typeof(FrmMain).Assembly.GetType("ControlSystem.Program+SingleInstanceApplication"), true);
+            string connectType = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                FrmConnectDB dialog = Application.OpenForms.OfType<FrmConnectDB>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                connectType = dialog.ConnectType;
+                Ui.Invoke(dialog, "btCancel_Click");
+            };
+            timer.Start();
+            try
+            {
+                Assert.False((bool)Ui.Invoke(app, "OnStartup", new StartupEventArgs(new ReadOnlyCollection<string>(new string[0]))));
+                Assert.Equal("Manage", connectType);
+                Assert.False(FrmMain.FormInstance.Visible);
+                Assert.False(FrmMain.FormInstance.notifyIcon1.Visible);
+            }
+            finally
+            {
+                timer.Dispose();
+                config.SetValue("ManConnString", man);
+                FrmMain.FormInstance.Dispose();
             }
         }
 
