@@ -105,14 +105,15 @@ CREATE TABLE T_Base_Device_Command (
     PRIMARY KEY (F_DeviceKindIndex, F_DeviceCommandIndex)
 );
 
--- Fault codes, loaded by CGetInfo.AddDeviceErrors (only F_DeviceErrorIndex >= 30).
+-- Fault codes, loaded by CGetInfo.AddDeviceErrors (only F_DeviceErrorIndex >= 30), which
+-- converts every integer column with Convert.ToInt32: none may be NULL (the code implies no default).
 CREATE TABLE T_Base_Device_State (
-    F_ErrorIndex       integer,
+    F_ErrorIndex       integer NOT NULL,
     F_DeviceKindIndex  integer NOT NULL,
     F_DeviceErrorIndex integer NOT NULL,
     F_ErrorName        text,
-    F_ErrorLevel       integer,
-    F_ManageStatus     integer,
+    F_ErrorLevel       integer NOT NULL,
+    F_ManageStatus     integer NOT NULL,
     PRIMARY KEY (F_DeviceKindIndex, F_DeviceErrorIndex)
 );
 

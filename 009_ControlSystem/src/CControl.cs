@@ -601,6 +601,7 @@ namespace ControlSystem
             DataView dvT, dvT1;
             DataTable dvT2;
             int[] deviceState;
+            int[] lastMessage;
          
             try
             {
@@ -618,7 +619,9 @@ namespace ControlSystem
                     try
                     { 
                         // The device status is read only for OPC clients. A read error or null
-                        // data blocks the send.
+                        // data blocks the send. The read stores the new state in the cached
+                        // device, so the state cached before it is kept for the comparison below.
+                        lastMessage = devinfo.ReturnMessage;
                         deviceState = CStaticClass.GetDeviceState(deviceidx);
                     }
                     catch (Exception o)
@@ -659,8 +662,8 @@ namespace ControlSystem
                             {
                                 dbo.ExceSQL("update T_Base_Device set F_ErrorTaskNo= " + minMidxP + "  where F_DeviceIndex= " + deviceidx + "");//设备巷道状态报警
                                 // The alarm is raised only when the first two status values differ
-                                // from the last reported message.
-                                if (!CStaticClass.IsEquals(devinfo.ReturnMessage, deviceState, 2))
+                                // from the message cached before this read.
+                                if (!CStaticClass.IsEquals(lastMessage, deviceState, 2))
                                 {
                                     // The error key is the device kind followed by the status code
                                     // as text. For example, kind 1 and status 35 give "135", which

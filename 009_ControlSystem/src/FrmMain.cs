@@ -176,6 +176,19 @@ namespace ControlSystem
             {
                 cc.CControlError = "发送命令时：" + ex.Message;
             }
+            //各线程的错误信息显示在状态栏
+            ShowError(CParsePLCData.CParsePLCError);
+            ShowError(CObtainTask.CObtainTaskError);
+            ShowError(CDisassembleTask.DisassembleTaskError);
+            ShowError(CListenAGVState.TcpServerError);
+        }
+
+        private void ShowError(string error)
+        {
+            if (!string.IsNullOrEmpty(error) && FrmControlMonitor.FormInstance.GetObjectText("tsStatus").IndexOf(error) < 0)
+            {
+                FrmControlMonitor.FormInstance.FlashPanit("tsStatus", error, true);
+            }
         }
 
         private void tsmAutoOrder_CheckedChanged(object sender, EventArgs e)

@@ -22,7 +22,7 @@ namespace Tests.ControlSystem
         }
 
         // FrmMain's start-up loads the caches, points devinfo28 at the PLC block device and starts
-        // the workers; closing the main window ends them.
+        // the workers; its timer shows their errors; closing the main window ends them.
         [Fact]
         public void StartupLoadsCachesStartsWorkersAndClosingEndsThem()
         {
@@ -45,12 +45,20 @@ namespace Tests.ControlSystem
                 Thread[] workers = { Worker(typeof(CParsePLCData)), Worker(typeof(CObtainTask)), Worker(typeof(CDisassembleTask)), Worker(typeof(CListenAGVState)) };
                 Assert.All(workers, t => Assert.True(t.IsAlive));
 
+                // The timer shows a worker's error text in the monitor's status bar.
+                CDisassembleTask.DisassembleTaskError = "";
+                CListenAGVState.TcpServerError = "";
+                CObtainTask.CObtainTaskError = "获得调度任务失败！测试";
+                Ui.Invoke(frm, "timerOrder_Tick");
+                Assert.Equal("获得调度任务失败！测试", FrmControlMonitor.FormInstance.GetObjectText("tsStatus"));
+
                 frm.Close();
                 Assert.All(workers, t => Assert.True(t.Join(10000)));
                 Assert.False(frm.notifyIcon1.Visible);
             }
             finally
             {
+                CObtainTask.CObtainTaskError = "";
                 FrmTaskList.FormInstance = null;
                 dbo.ExceSQL("DELETE FROM T_Base_Device WHERE F_DeviceIndex=65534");
             }
