@@ -2,6 +2,7 @@ using System;
 using CommLayerFactory;
 using ControlSystem;
 using DBFactory;
+using ICommLayer;
 using Model;
 using OPCClient;
 using Xunit;
@@ -70,6 +71,57 @@ namespace Tests.ControlSystem
                 foreach (string sql in Cleanup) dbo.ExceSQL(sql);
                 CGetInfo.AddDeviceInfo();
                 CGetInfo.AddDeviceErrors();
+            }
+        }
+
+        // Conveyor 93101 (kind 2) reports at bytes 8.. of the PLC block 65534 on its own S7
+        // connection, and is the one device of route 9310, which faults may switch.
+        [Fact]
+        public void PlcBlockBytesGiveTheDeviceStateErrorCodeAndRoute()
+        {
+            string[] clean =
+            {
+                "DELETE FROM T_Base_Route_Device WHERE F_RouteID=9310",
+                "DELETE FROM T_Base_Route WHERE F_RouteID=9310",
+                "DELETE FROM T_Base_Device WHERE F_DeviceIndex IN (93101,65534)",
+            };
+            DBOperator dbo = new DBOperator();
+            foreach (string sql in clean) dbo.ExceSQL(sql);
+            dbo.ExceSQL("INSERT INTO T_Base_Device (F_DeviceIndex,F_DeviceKindIndex,F_DeviceName,F_CommType,F_S7Connection,F_DBW2Address,F_DBWGetLength) VALUES (93101,2,'输送机93101','OPCClient','S7:[S7 connection_8]',8,4),(65534,28,'PLC','OPCClient','S7:[S7 connection_8]',0,64)");
+            dbo.ExceSQL("INSERT INTO T_Base_Route (F_RouteID,F_RouteKind,F_StartDevice,F_EndDevice,F_Status,F_AutoUpdate) VALUES (9310,1,93101,93101,1,1)");
+            dbo.ExceSQL("INSERT INTO T_Base_Route_Device (F_RouteIDSub,F_RouteID,F_DeviceIndex,F_SerialNumber) VALUES (9310,9310,93101,1)");
+            MDevice devinfo28 = CStaticClass.devinfo28;
+            FrmControlMonitor mon = FrmControlMonitor.FormInstance;
+            mon.Show();
+            try
+            {
+                CGetInfo.AddDeviceInfo();
+                CStaticClass.devinfo28 = CGetInfo.GetDeviceInfo(65534);
+                Assert.True(CCommonOPCClient.ConnectOPCServer("127.0.0.1", "OPC.SimaticNET"));
+                ISendDeviceOrder plc = CommModeCreate.CreateSendDeviceOrder(93101);
+                CCommonOPCClient.PlcConnectionID = "S7:[S7 connection_8]";
+                string status = "SELECT F_ErrorCode||','||F_Status FROM T_Base_Device,T_Base_Route WHERE F_DeviceIndex=93101 AND F_RouteID=9310";
+
+                // State byte 9: 41 is a fault, 1 is running again; bytes 10..11 the task number.
+                Assert.True(plc.WriteDBData(new string[] { "DB2,byte9", "DB2,byte10", "DB2,byte11" }, new string[] { "41", "1", "44" }));
+                CStaticClass.GetAllReturns();
+                CParsePLCData.SetDeviceState();
+                MDevice dev = CGetInfo.GetDeviceInfo(93101);
+                Assert.Equal("41/2/300", dev.ErrorCode + "/" + dev.RunState + "/" + dev.TaskNo);
+                Assert.Equal("41,0", dbo.GetSingle(status).ToString());
+
+                Assert.True(plc.WriteDBData(new string[] { "DB2,byte9" }, new string[] { "1" }));
+                CStaticClass.GetAllReturns();
+                CParsePLCData.SetDeviceState();
+                Assert.Equal("1/1", dev.ErrorCode + "/" + dev.RunState);
+                Assert.Equal("0,1", dbo.GetSingle(status).ToString());
+            }
+            finally
+            {
+                CStaticClass.devinfo28 = devinfo28;
+                mon.Close();
+                foreach (string sql in clean) dbo.ExceSQL(sql);
+                CGetInfo.AddDeviceInfo();
             }
         }
     }
