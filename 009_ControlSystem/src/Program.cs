@@ -15,6 +15,9 @@ namespace ControlSystem
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             SingleInstanceApplication.Application.Run(args);
+            // Mono waits at its end for the workers that EndListen aborts, and one aborted inside a
+            // read can block for good; the run has returned, so the process ends here.
+            Environment.Exit(0);
         }
 
         // Using VB to control the single instance application.
