@@ -248,6 +248,7 @@ namespace DBFactory
 			try 
 			{ 
 				_dbtrans.Commit(); 
+				_dbtrans=null;
 			} 
 			catch (Exception ex) 
 			{ 
@@ -259,6 +260,7 @@ namespace DBFactory
 			try 
 			{ 
 				_dbtrans.Rollback(); 
+				_dbtrans=null;
 			} 
 			catch(Exception ex) 
 			{ 
@@ -760,6 +762,7 @@ namespace DBFactory
 
 			try
 			{
+				Open();
 				cmd = BuildQueryCommand(_dbconn, "UP_GET_TABLEID", parameters);
 				cmd.ExecuteNonQuery();
 			}
