@@ -39,7 +39,10 @@ namespace DBFactory
 		} 
 		public override IDbDataParameter GetParameter(string ParameterName,DbType dbtype) 
 		{ 
-			return new OleDbParameter(ParameterName,(OleDbType)dbtype); 
+			OleDbParameter p=new OleDbParameter(); 
+			p.ParameterName=ParameterName; 
+			p.DbType=dbtype; 
+			return p; 
 		} 
 		public override IDataReader GetDataReader(IDbCommand dbc) 
 		{ 
