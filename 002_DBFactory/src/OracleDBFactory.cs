@@ -39,7 +39,10 @@ namespace DBFactory
 		} 
 		public override IDbDataParameter GetParameter(string ParameterName,DbType dbtype) 
 		{ 
-			return new OracleParameter(ParameterName,(OracleType)dbtype); 
+			OracleParameter param=new OracleParameter(); 
+			param.ParameterName=ParameterName; 
+			param.DbType=dbtype; 
+			return param; 
 		} 
 		public override IDataReader GetDataReader(IDbCommand dbc) 
 		{ 
