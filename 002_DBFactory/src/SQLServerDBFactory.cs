@@ -39,7 +39,9 @@ namespace DBFactory
 		} 
 		public override IDbDataParameter GetParameter(string ParameterName,DbType dbtype) 
 		{ 
-			IDbDataParameter para=new SqlParameter(ParameterName,(SqlDbType)dbtype); 
+			IDbDataParameter para=new SqlParameter(); 
+			para.ParameterName=ParameterName; 
+			para.DbType=dbtype; 
 			return para; 
 		} 
 		public override IDataReader GetDataReader(IDbCommand dbc) 
