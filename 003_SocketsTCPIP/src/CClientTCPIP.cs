@@ -64,7 +64,7 @@ namespace SocketsTCPIP
         }
 
         /// <summary>
-        /// A shared six-byte buffer that Receive hands out and ReceiveCallback fills later, so
+        /// A shared six-byte buffer that Receive fills and hands out, so
         /// every caller sees the same array.
         /// </summary>
         private static byte[] _byteData = new byte[6];
@@ -171,8 +171,8 @@ namespace SocketsTCPIP
         }
 
         /// <summary>
-        /// Connects on demand, then starts an asynchronous read and returns the shared buffer
-        /// immediately. Its contents are only valid after ReceiveCallback has run.
+        /// Connects on demand, then reads into the shared buffer and returns it once the read
+        /// has completed.
         /// </summary>
         public static byte[] Receive(string remoteIP, int remotePort)
         {
@@ -185,7 +185,8 @@ namespace SocketsTCPIP
                         return null;
                 }
 
-                clientSocket.BeginReceive(_byteData, 0, _byteData.Length, SocketFlags.None, new AsyncCallback(ReceiveCallback), clientSocket);
+                clientSocket.Receive(_byteData, 0, _byteData.Length, SocketFlags.None);
+                CommonClassLib.CCarryConvert.WriteDarkCasket("SocketsTCPIP.CClientTCPIP", "Receive", clientSocket.RemoteEndPoint.ToString(), _byteData);
                 return _byteData;
             }
             catch (Exception ex)
