@@ -236,9 +236,13 @@ namespace SocketsTCPIP
                 {
                     return false;
                 }
-                // The result of Send is not checked here, so this overload returns true once a
-                // device row exists.
-                CClientTCPIP.Send(_ViewDeviceClass[0]["F_RemoteIP"].ToString(), (int)_ViewDeviceClass[0]["F_RemotePort"], _Adata);
+                // This overload returns true only when a device row exists and Send succeeds.
+                if (!CClientTCPIP.Send(_ViewDeviceClass[0]["F_RemoteIP"].ToString(), (int)_ViewDeviceClass[0]["F_RemotePort"], _Adata))
+                {
+                    if (CClientTCPIP.TcpError != null)
+                        _commLayerError = CClientTCPIP.TcpError;
+                    return false;
+                }
                 return true;
             }
             catch (Exception ex)
