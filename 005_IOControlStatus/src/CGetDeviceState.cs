@@ -31,7 +31,6 @@ namespace IOControlStatus
         DBOperator dboM = new DBOperator("ManConnString", "ManDBFactory");
         public CGetDeviceState()
         {
-            dbo.Open();
         }
         #region IGetDeviceState 成员
 
