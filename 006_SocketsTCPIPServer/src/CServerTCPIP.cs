@@ -16,6 +16,8 @@ namespace SocketsTCPIPServer
         #region 声明变量
         //需要开启线程监听实现TCP/IP协议通讯
         private Thread mythread;
+        //标记监听是否已停止
+        private volatile bool _stopping;
         //定义Socket连接
         private Socket socket;
         private Socket AcceptSocket;
@@ -112,7 +114,21 @@ namespace SocketsTCPIPServer
         public void StartListen()
         {
             // The listener runs on its own thread because Accept and Receive block until data
-            // arrives.
+            // arrives. After EndListen, which closed the listening socket, it is bound again as
+            // in the constructor.
+            if (_stopping)
+            {
+                _stopping = false;
+                try
+                {
+                    socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                    socket.Bind(new IPEndPoint(GetServerIP(), 1000));
+                }
+                catch (Exception exp)
+                {
+                    _tcpServerError = exp.Message;
+                }
+            }
             mythread = new Thread(new ThreadStart(BeginListen));//创建线程对象
             mythread.Start();
         }
@@ -123,9 +139,13 @@ namespace SocketsTCPIPServer
         /// </summary>
         public void EndListen()
         {
-            // Thread.Abort ends the listener, but the listening socket and any accepted socket are
-            // left open.
-            mythread.Abort();//释放线程资源
+            // Closing the listening socket and any accepted socket ends the listener thread and
+            // releases the port.
+            _stopping = true;
+            Socket accepted = AcceptSocket;
+            if (accepted != null)
+                accepted.Close();
+            socket.Close();//释放线程资源
         }
 
         
@@ -137,25 +157,39 @@ namespace SocketsTCPIPServer
             // The parser reads up to index 8, so each message must be at least 9 bytes. A 12-byte
             // buffer covers that.
             byte[] buffer = new byte[12];
-            while (true)
+            if (!socket.IsBound)
+                return;
+            while (!_stopping)
             {
                 try
                 {
                     // Listen is called again on every pass of the loop, including after each
                     // message is handled.
                     socket.Listen(50);
-                    // Only one client is served at a time. A new Accept happens only after a
-                    // SocketException has closed and cleared the current connection.
+                    // Only one client is served at a time. A new Accept happens only after the
+                    // current connection has been closed and cleared.
                     if (AcceptSocket == null)
                     {
                         AcceptSocket = socket.Accept();//*连接上后，会返回一个Socket*
                         ClientSocket = AcceptSocket;
                     }
-                    // The buffer is reused across reads and the received byte count is not
-                    // checked. Bytes left over from an earlier, longer message stay in the buffer
-                    // and are parsed as part of the current one.
-                    AcceptSocket.Receive(buffer);//接收Client通讯资料保存在buffer变量中，有接收到通讯则往下执行（在此之前都是等待状态）
+                    // The buffer is reused across reads; the bytes after those received in this
+                    // read are cleared, and a zero-byte read means the client closed the connection.
+                    int count = AcceptSocket.Receive(buffer);//接收Client通讯资料保存在buffer变量中，有接收到通讯则往下执行（在此之前都是等待状态）
+                    if (count == 0)
+                    {
+                        AcceptSocket.Close();
+                        AcceptSocket = null;
+                        continue;
+                    }
+                    Array.Clear(buffer, count, buffer.Length - count);
                     DealWithReceive(buffer, AcceptSocket);
+                }
+                catch (ObjectDisposedException)
+                {
+                    if (_stopping)
+                        break;
+                    throw;
                 }
                 catch (SocketException ers)
                 {
