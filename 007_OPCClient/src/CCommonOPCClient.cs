@@ -207,6 +207,16 @@ namespace OPCClient
         {
             try
             {
+                if (m_server != null && m_server.IsConnected)
+                {
+                    try
+                    {
+                        m_server.Disconnect();
+                    }
+                    catch
+                    {
+                    }
+                }
                 GetOpcServers(hostname);
                 // servers is filled only by the GetOpcServers call just above. If discovery failed
                 // it is null, the loop throws, and the catch reports the failure.
@@ -655,11 +665,18 @@ namespace OPCClient
 
                 }
 
-                _writeSubscription.AddItems(items);
-                Opc.Da.ItemValue[] values = new Opc.Da.ItemValue[_writeSubscription.Items.Length];
-                for (int i = 0; i < _writeSubscription.Items.Length; i++)
+                _writeSubscription.RemoveItems(_writeSubscription.Items);
+                Opc.Da.ItemResult[] added = _writeSubscription.AddItems(items);
+                Opc.Da.ItemValue[] values = new Opc.Da.ItemValue[added.Length];
+                for (int i = 0; i < added.Length; i++)
                 {
-                    values[i] = new Opc.Da.ItemValue(_writeSubscription.Items[i]);
+                    if (added[i].ResultID.Failed())
+                    {
+                        _writeSubscription.RemoveItems(_writeSubscription.Items);
+                        _opcError = "同步写数据时：" + added[i].ItemName + " " + added[i].ResultID.ToString();
+                        return false;
+                    }
+                    values[i] = new Opc.Da.ItemValue(added[i]);
                     values[i].Value = itemvalue[i];
                 }
 
@@ -667,6 +684,14 @@ namespace OPCClient
                 // Emptying the shared write group keeps the next write from sending these items
                 // again.
                 _writeSubscription.RemoveItems(_writeSubscription.Items);
+                foreach (Opc.IdentifiedResult r in results)
+                {
+                    if (r.ResultID.Failed())
+                    {
+                        _opcError = "同步写数据时：" + r.ItemName + " " + r.ResultID.ToString();
+                        return false;
+                    }
+                }
                 return true;
             }
             catch (Exception ex)
@@ -704,16 +729,31 @@ namespace OPCClient
 
                 }
 
-                _writeSubscription.AddItems(items);
-                Opc.Da.ItemValue[] values = new Opc.Da.ItemValue[_writeSubscription.Items.Length];
-                for (int i = 0; i < _writeSubscription.Items.Length; i++)
+                _writeSubscription.RemoveItems(_writeSubscription.Items);
+                Opc.Da.ItemResult[] added = _writeSubscription.AddItems(items);
+                Opc.Da.ItemValue[] values = new Opc.Da.ItemValue[added.Length];
+                for (int i = 0; i < added.Length; i++)
                 {
-                    values[i] = new Opc.Da.ItemValue(_writeSubscription.Items[i]);
+                    if (added[i].ResultID.Failed())
+                    {
+                        _writeSubscription.RemoveItems(_writeSubscription.Items);
+                        _opcError = "同步写数据时：" + added[i].ItemName + " " + added[i].ResultID.ToString();
+                        return false;
+                    }
+                    values[i] = new Opc.Da.ItemValue(added[i]);
                     values[i].Value = itemvalue[i].ToString();
                 }
 
                 Opc.IdentifiedResult[] results = _writeSubscription.Write(values);
                 _writeSubscription.RemoveItems(_writeSubscription.Items);
+                foreach (Opc.IdentifiedResult r in results)
+                {
+                    if (r.ResultID.Failed())
+                    {
+                        _opcError = "同步写数据时：" + r.ItemName + " " + r.ResultID.ToString();
+                        return false;
+                    }
+                }
                 return true;
             }
             catch (Exception ex)
@@ -753,6 +793,7 @@ namespace OPCClient
                 // their quality.
                 if (values[0].Quality == Opc.Da.Quality.Bad)
                 {
+                    _tempSubscription.RemoveItems(_tempSubscription.Items);
                     _opcError = "同步读数据时：OPC Server没连接到PLC!";
                     return null;
                 }

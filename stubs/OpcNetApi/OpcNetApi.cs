@@ -4,7 +4,8 @@
 // The "server" is in memory: discovery lists the ProgIDs in ServerEnumerator.KnownProgIDs; items named
 // "<connection>DB<n>,byte<a>" (one byte) or "<connection>DB<n>,byte<a>,<len>" (a block of len bytes)
 // address one byte store per connection and data block, so a write is seen by the next read of either form.
-// Written values are converted to bytes; an item name of another form reads with Bad quality.
+// Written values are converted to bytes; an item name of another form reads with Bad quality, and its
+// write fails with the result E_UNKNOWNITEMNAME.
 // No update timer runs, so DataChanged is never raised.
 using System;
 using System.Collections.Generic;
@@ -43,8 +44,18 @@ namespace Opc
         public object ClientHandle { get; set; }
     }
 
+    // The outcome of one item's add or write; a name starting with "E_" is a failure.
+    public struct ResultID
+    {
+        private string _name;
+        public ResultID(string name) { _name = name; }
+        public bool Failed() { return _name != null && _name.StartsWith("E_"); }
+        public override string ToString() { return _name ?? "S_OK"; }
+    }
+
     public class IdentifiedResult : ItemIdentifier
     {
+        public ResultID ResultID { get; set; }
     }
 }
 
@@ -68,6 +79,7 @@ namespace Opc.Da
 
     public class ItemResult : Item
     {
+        public Opc.ResultID ResultID { get; set; }
     }
 
     public class ItemValue : ItemIdentifier
@@ -114,9 +126,19 @@ namespace Opc.Da
 
         public Server(string name) : base(name) { }
 
+        public bool IsConnected
+        {
+            get { return _connected; }
+        }
+
         public void Connect()
         {
             _connected = true;
+        }
+
+        public void Disconnect()
+        {
+            _connected = false;
         }
 
         public Subscription CreateSubscription(SubscriptionState state)
@@ -154,10 +176,10 @@ namespace Opc.Da
             return result;
         }
 
-        internal static void WriteItem(ItemValue value)
+        internal static bool WriteItem(ItemValue value)
         {
             Match m = _itemName.Match(value.ItemName ?? "");
-            if (!m.Success) throw new ArgumentException("Unknown item " + value.ItemName);
+            if (!m.Success) return false;
             int address = int.Parse(m.Groups[2].Value);
             Array values = value.Value as Array;
             if (values == null) values = new object[] { value.Value };
@@ -169,6 +191,7 @@ namespace Opc.Da
                     block[address + i] = Convert.ToByte(values.GetValue(i));
                 }
             }
+            return true;
         }
 
         private static byte[] Block(string key, int size)
@@ -238,8 +261,8 @@ namespace Opc.Da
             IdentifiedResult[] results = new IdentifiedResult[values.Length];
             for (int i = 0; i < values.Length; i++)
             {
-                Server.WriteItem(values[i]);
                 results[i] = new IdentifiedResult();
+                if (!Server.WriteItem(values[i])) results[i].ResultID = new ResultID("E_UNKNOWNITEMNAME");
                 results[i].ItemName = values[i].ItemName;
                 results[i].ClientHandle = values[i].ClientHandle;
             }
