@@ -1313,6 +1313,7 @@ namespace Model
 			{
 				string sql = "select F_NumParam5 ,F_NumParam6 from T_Monitor_Task where (F_NumParam5 IS NOT NULL)  and (F_NumParam6 IS NOT NULL)and F_MonitorIndex=" + MonitorIndex.ToString();
 				dv = dbo.ExceSQL(sql).Tables[0].DefaultView;
+				if(dv.Count == 0) return;
 				if(dv[0]["F_NumParam5"] != System.DBNull.Value)
 				{
 					boxtype = Convert.ToInt32(dv[0]["F_NumParam5"]);
