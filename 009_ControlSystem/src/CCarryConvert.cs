@@ -143,19 +143,26 @@ namespace ControlSystem
         {
             string DarkCasketFile = Path.GetFullPath(Assembly.GetExecutingAssembly().GetName().ToString());
             DarkCasketFile = Path.GetDirectoryName(DarkCasketFile);
-            DarkCasketFile = Path.Combine(DarkCasketFile, mydate + ".log");
-            // Throws if the file for mydate does not exist; only an empty file returns "".
-            using (StreamReader myDarkCasket = new StreamReader(DarkCasketFile))
+            DarkCasketFile = Path.Combine(DarkCasketFile, "DarkCasket");
+            mydate = mydate.Replace('/', '-');
+            string result = "";
+            // Throws if no log for mydate exists; only empty logs return "".
+            for (int i = 1; i <= 99; i++)
             {
-                if (!myDarkCasket.EndOfStream)
+                string mytest = Path.Combine(DarkCasketFile, mydate + (i < 10 ? "0" : "") + i.ToString() + ".log");
+                if (i > 1 && !File.Exists(mytest))
                 {
-                    return myDarkCasket.ReadToEnd();
+                    break;
                 }
-                else
+                using (StreamReader myDarkCasket = new StreamReader(mytest))
                 {
-                    return "";
+                    if (!myDarkCasket.EndOfStream)
+                    {
+                        result += myDarkCasket.ReadToEnd();
+                    }
                 }
             }
+            return result;
         }
 
         /// <summary>
@@ -170,6 +177,7 @@ namespace ControlSystem
             // as false.
             try
             {
+                mydate = mydate.Replace('/', '-');
                 //初始化日志
                 string DarkCasketFile = Path.GetFullPath(Assembly.GetExecutingAssembly().GetName().ToString());
                 DarkCasketFile = Path.GetDirectoryName(DarkCasketFile);
@@ -290,6 +298,7 @@ namespace ControlSystem
                 DarkCasketFile = Path.GetDirectoryName(DarkCasketFile);
                 // Created on first use, so callers need not create the folder.
                 DarkCasketFile = Path.Combine(DarkCasketFile, DarkCasketFolder + "DarkCasket");
+                mydate = mydate.Replace('/', '-');
                 if (!Directory.Exists(DarkCasketFile))
                 {
                     Directory.CreateDirectory(DarkCasketFile);
@@ -543,7 +552,7 @@ namespace ControlSystem
                         filepath = DarkCasketFolder;
                         // Names are rebuilt with the same short-date format used when writing, so
                         // a change in regional settings leaves older files unmatched.
-                        mydate = DateTime.Today.AddDays(0 - k).ToShortDateString();
+                        mydate = DateTime.Today.AddDays(0 - k).ToShortDateString().Replace('/', '-');
                         for (int i = 1; i <= 99; i++)
                         {
 
