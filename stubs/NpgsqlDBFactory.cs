@@ -2,8 +2,7 @@
 // SQLServerDBFactory. DBOperator creates it when DBFactory.dll.config names "NpgsqlDBFactory".
 // The SQL the code sends stays as written; the few T-SQL forms it uses that PostgreSQL
 // rejects are turned into PostgreSQL before a command runs:
-//   SELECT TOP n ...      -> ... LIMIT n (without ORDER BY, rows come in GROUP BY order,
-//                            as SQL Server's grouping returns them)
+//   SELECT TOP n ...      -> ... LIMIT n
 //   AS [bracketed alias]  -> AS "bracketed alias"
 //   ...=123and ...        -> ...=123 and ...
 using System.Data;
@@ -16,7 +15,6 @@ namespace DBFactory
 	{
 		NpgsqlConnection conn=new NpgsqlConnection();
 		static Regex topRegex=new Regex(@"^\s*select\s+top\s+(\d+)\s",RegexOptions.IgnoreCase);
-		static Regex groupRegex=new Regex(@"\sgroup\s+by\s+(.+)$",RegexOptions.IgnoreCase|RegexOptions.Singleline);
 		static Regex tokenRegex=new Regex(@"'(?:[^']|'')*'|\[([^\]']*)\]|(?<![\w.])(\d+)(?=and\b)",RegexOptions.IgnoreCase);
 		public NpgsqlDBFactory()
 		{
@@ -33,13 +31,7 @@ namespace DBFactory
 			Match top=topRegex.Match(sql);
 			if(top.Success)
 			{
-				sql="select "+sql.Substring(top.Length);
-				Match group=groupRegex.Match(sql);
-				if(sql.IndexOf("order by",System.StringComparison.OrdinalIgnoreCase)<0 && group.Success)
-				{
-					sql+=" order by "+group.Groups[1].Value;
-				}
-				sql+=" limit "+top.Groups[1].Value;
+				sql="select "+sql.Substring(top.Length)+" limit "+top.Groups[1].Value;
 			}
 			return sql;
 		}

@@ -119,7 +119,7 @@ namespace ControlSystem
 
                         try
                         {
-                            selectMT = "select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where " + selectStr + " and F_ManageTaskIndex = " + dv[j]["MIndex"] + " GROUP BY F_MonitorIndex, F_Status";
+                            selectMT = "select top 1  F_MonitorIndex as minMidx,f_status from T_Monitor_Task where " + selectStr + " and F_ManageTaskIndex = " + dv[j]["MIndex"] + " ORDER BY F_MonitorIndex ASC";
                             dvT = dbo.ExceSQL(selectMT).Tables[0].DefaultView;
                             if (dvT.Count > 0 && dvT[0]["minMidx"] != DBNull.Value)
                             {

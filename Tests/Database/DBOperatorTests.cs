@@ -44,8 +44,8 @@ namespace Tests.Database
         {
             dbo.ExecuteSql("delete from T_Monitor_Task where F_MonitorIndex in (99903,99904)");
             dbo.ExecuteSql("insert into T_Monitor_Task (F_MonitorIndex,F_ManageTaskIndex,F_ManageTaskKindIndex,F_Status) values (99904,20002,4,1),(99903,20002,4,0)");
-            // CControl.StartOrder: TOP without ORDER BY takes the lowest group first.
-            DataView dv = dbo.ExceSQL("select top 1  min(F_MonitorIndex) as minMidx,f_status from T_Monitor_Task where F_ManageTaskIndex = 20002 GROUP BY F_MonitorIndex, F_Status").Tables[0].DefaultView;
+            // CControl.StartOrder: TOP with ORDER BY takes the lowest step.
+            DataView dv = dbo.ExceSQL("select top 1  F_MonitorIndex as minMidx,f_status from T_Monitor_Task where F_ManageTaskIndex = 20002 ORDER BY F_MonitorIndex ASC").Tables[0].DefaultView;
             Assert.Equal(1, dv.Count);
             Assert.Equal(99903, (int)dv[0]["minMidx"]);
             Assert.Equal("0", dv[0]["F_Status"].ToString());
