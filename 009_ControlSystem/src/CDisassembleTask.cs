@@ -2534,14 +2534,14 @@ namespace ControlSystem
                                             {
                                                 if (NextDevice[0] % 2 == 0)
                                                 {
-                                                    // This assignment replaces the string built just
-                                                    // above, so only the paired-station check remains
-                                                    // when single-fork work is disabled.
-                                                    strBeDetect = "D" + GetBindingDeviceIndex(NextDevice[0] - 1).ToString() + ";I" + (NextDevice[0] - 1).ToString();
+                                                    // The paired-station check is appended to the
+                                                    // string built just above when single-fork work
+                                                    // is disabled.
+                                                    strBeDetect = strBeDetect + ";D" + GetBindingDeviceIndex(NextDevice[0] - 1).ToString() + ";I" + (NextDevice[0] - 1).ToString();
                                                 }
                                                 else
                                                 {
-                                                    strBeDetect = "D" + GetBindingDeviceIndex(NextDevice[0] + 1).ToString() + ";I" + (NextDevice[0] + 1).ToString();
+                                                    strBeDetect = strBeDetect + ";D" + GetBindingDeviceIndex(NextDevice[0] + 1).ToString() + ";I" + (NextDevice[0] + 1).ToString();
                                                 }
                                             }
                                         }
@@ -2638,8 +2638,8 @@ namespace ControlSystem
                                             dbo.ExceSQL(strSQL);
                                         }
                                     }
-                                    // PriorDevice is read without a count check in this branch.
-                                    manParam1 = GetBindingDeviceIndexOut(PriorDevice[0]);
+                                    // PriorDevice is read only when it is not empty in this branch.
+                                    manParam1 = PriorDevice.Count > 0 ? GetBindingDeviceIndexOut(PriorDevice[0]) : "";
                                     if (manParam1 != "")
                                     {
                                         strBeDetect = "D-" + manParam1.ToString();
