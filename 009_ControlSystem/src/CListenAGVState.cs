@@ -164,8 +164,9 @@ namespace ControlSystem
             try
             {
                 // The buffer may hold several messages back to back. Each recognised code consumes
-                // three words, and the loop increment adds one more, so the scan resumes four
-                // words after the code. A word that matches no case is skipped one at a time.
+                // three words: two are skipped in the case and the loop increment adds one more, so
+                // the scan resumes three words after the code. A word that matches no case is
+                // skipped one at a time.
                 for (int i = 0; i < message.Length; i++)
                 {
                     //收到任务开始（1000）到AGV消息队列中的消息
@@ -213,10 +214,10 @@ namespace ControlSystem
                                 Array.Copy(message, i, ucvdataForCash, 0, 3);
                                 CCarryConvert.WriteDarkCasket("ReceiveAGV", "SocketsTCPIP.CConnectTCPIP", "Receive", "AGV任务进入消息队列", ucvdataForCash);
 
-                                // Together with the loop increment this advances four words, not
-                                // three; the word right after a three-word message is never
-                                // examined as a message code.
-                                i = i + 3;
+                                // Together with the loop increment this advances three words,
+                                // so the word right after a three-word message is examined as
+                                // the next message code.
+                                i = i + 2;
                             }
                             break;
                         //AGV任务完成消息：【70,TaskNo,AGVIndex】
@@ -308,7 +309,7 @@ namespace ControlSystem
                                     _tcpServerError =  "CListenAGVState.DisposeReceivedMessage:" + "AGV完成任务," + e.Message;
                                 }
 
-                                i = i + 3;
+                                i = i + 2;
                             }
                             break;
                         //收到AGV控制台开始分配AGV车号的消息：【71,TaskNo,AGVIndex】
@@ -352,7 +353,7 @@ namespace ControlSystem
                                 ucvdataForCash = new ushort[3];
                                 Array.Copy(message, i, ucvdataForCash, 0, 3);
                                 CCarryConvert.WriteDarkCasket("ReceiveAGV", "SocketsTCPIP.CConnectTCPIP", "Receive", "AGV控制台开始分配AGV车号", ucvdataForCash);
-                                i = i + 3;
+                                i = i + 2;
 
                             }
 

@@ -10,10 +10,9 @@
 //   'K',0, task, 0xFF,0xFF                    stop order, or the acknowledgement of a message 70
 //   '>',0 / '=',0                             end / start of the connection
 //   order,0, task                             short order (4 bytes), any other first byte
-// Messages sent for every carry order, each four words (CListenAGVState resumes its scan four words
-// after a message code, so messages that arrive together are read as four words each):
-//   75, task, agvNo, 0                        the task is in the queue
-//   70, task, agvNo, 0                        after runMilliseconds: the task is done by vehicle agvNo
+// Messages sent for every carry order, each three words:
+//   75, task, agvNo                           the task is in the queue
+//   70, task, agvNo                           after runMilliseconds: the task is done by vehicle agvNo
 // agvNo is the frame's vehicle number, or the vehicle of the command line when the frame has 65535.
 using System;
 using System.Net;
@@ -112,7 +111,7 @@ namespace AgvController
 
         static void Send(Socket client, int code, int task, int vehicle)
         {
-            byte[] msg = new byte[] { (byte)code, 0, (byte)(task & 0xFF), (byte)(task >> 8), (byte)(vehicle & 0xFF), (byte)(vehicle >> 8), 0, 0 };
+            byte[] msg = new byte[] { (byte)code, 0, (byte)(task & 0xFF), (byte)(task >> 8), (byte)(vehicle & 0xFF), (byte)(vehicle >> 8) };
             try
             {
                 lock (client)
