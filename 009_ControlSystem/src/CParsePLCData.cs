@@ -666,16 +666,15 @@ namespace ControlSystem
                     char[] strs_Device = new char[] { '.' };
                     int deviceJinx1 = 0, deviceJinx2 = 0;
                     // BindingDevice has the form "device.bit", for example "579.1" reads bit 1 of
-                    // device 579's split block. A string without a '.' throws on strs[1] and ends
-                    // the whole pass through the outer catch.
-                    if (mDev.BindingDevice != null)
+                    // device 579's split block. A string without a '.' is skipped and counts as no goods.
+                    if (mDev.BindingDevice != null && mDev.BindingDevice.IndexOf('.') >= 0)
                     {
                         string[] strs = mDev.BindingDevice.Split(strs_Device);
                         int.TryParse(strs[0], out deviceJinx1);
                         int.TryParse(strs[1], out deviceJinx2);
                         nsd1 = GetDevicePhotoelectric(deviceJinx1, deviceJinx2);//全面检测,579.1
                     }
-                    if (mDev.BindingDeviceOut != null)
+                    if (mDev.BindingDeviceOut != null && mDev.BindingDeviceOut.IndexOf('.') >= 0)
                     {
                         string[] strs = mDev.BindingDeviceOut.Split(strs_Device);
                         int.TryParse(strs[0], out deviceJinx1);
