@@ -735,8 +735,8 @@ namespace ControlSystem
                                         // Same classification as for stackers: from 30 up is an
                                         // alarm, 0 to 2 is normal, and 3 to 29 leaves the error
                                         // code and run state as they were. In this branch a normal
-                                        // code updates the database only on the periodic resend,
-                                        // not on a change.
+                                        // code updates the database on a change and on the
+                                        // periodic resend.
                                         if (result[1] >= 30)//报警
                                         {
                                             if (isaltered)
@@ -756,6 +756,11 @@ namespace ControlSystem
                                         else if (result[1] == 0 || result[1] == 1 || result[1]==2)
                                         {
                                             if (isaltered)
+                                            {
+                                                UpdateErrorCode(mydevice.DeviceIndex, 0);
+                                                AlterRoute(mydevice.DeviceIndex, result[1]);
+                                            }
+                                            if (result[1] != mydevice.ErrorCode)
                                             {
                                                 UpdateErrorCode(mydevice.DeviceIndex, 0);
                                                 AlterRoute(mydevice.DeviceIndex, result[1]);
