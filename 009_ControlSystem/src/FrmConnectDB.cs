@@ -407,8 +407,8 @@ namespace ControlSystem
                     pwd = null;
                 else
                     pwd = tbpwd.Text.Trim();
-                // For any other dbf value, SetValue stays "" and that empty string is still stored
-                // under the key.
+                // For any other dbf value, the SQL Server format is written, matching how load
+                // reads it.
                 switch (dbf)
                 {
                     case "SQLServerDBFactory":
@@ -432,6 +432,7 @@ namespace ControlSystem
                         SetValue = "Server = " + this.tbserver.Text.Trim() + " ; uid = " + this.tbuid.Text.Trim() + " ; pwd =" + pwd + "; database = " + this.tbdbService.Text.Trim() + " ";
                         break;
                     default:
+                        SetValue = "Server = " + this.tbserver.Text.Trim() + " ; uid = " + this.tbuid.Text.Trim() + " ; pwd =" + pwd + "; database = " + this.tbdbService.Text.Trim() + " ; MAX Pool Size = 512 ";
                         break;
 
                 }
