@@ -113,7 +113,7 @@ namespace ControlSystem
             {
                 // Reaching 29998 resets the stored counter to 20001, matching the wrap in
                 // GetManageHandIdx.
-                if (fid == 29998)
+                if (fid == 29998 || (fid == 20001 && Convert.ToInt32(dv[0]["F_ManageTaskIndex"]) + 1 >= 29998))
                 {
                     dbo.ExceSQL("UPDATE T_Base_Manage_Task_Index_Hand_Task SET F_ManageTaskIndex =20001");
                 }
