@@ -95,8 +95,8 @@ namespace ControlSystem
                 return;
             }
             // Cell 0 holds the scheduling task index, cell 1 the task type and cell 2 the device
-            // command index. Items are shown only for a positive scheduling index; otherwise they
-            // keep whatever visibility they had before.
+            // command index. Items are shown only for a positive scheduling index; otherwise the
+            // command items are hidden and the command index text is cleared.
             if (Convert.ToInt32(dgvMonitor.CurrentRow.Cells[0].Value) > 0)
             {
                 TSMonitor.Visible = true;
@@ -116,6 +116,16 @@ namespace ControlSystem
                 tsmAGVSend.Visible = false;
                 tsmAGVBank.Visible = false;
                 tsmAGVGoods.Visible = false;
+            }
+            else
+            {
+                TSMonitor.Visible = false;
+                TSMManager.Visible = false;
+                TSMmonitorOK.Visible = false;
+                TSMmonitorDel.Visible = false;
+                TSMRestore.Visible = false;
+                toolStripSeparator2.Visible = false;
+                TSMonitor.Text = "设备指令索引：";
             }
 
         }
