@@ -226,16 +226,16 @@ namespace ControlSystem
                                 " FROM T_Base_Route,T_Base_Route_Device where T_Base_Route.F_RouteID = T_Base_Route_Device.F_RouteID and " +
                                 strSQL + " AND (T_Base_Route_Device.F_DeviceIndex = " + comboBoxFar.SelectedValue + ")";
             dvw = dbo.ExceSQL(str).Tables[0].DefaultView;
-            // For every route of the chosen kind that passes through the device, enable it, then
-            // disable every route of the opposite kind through the same device. The disable runs
-            // after the enable, so an opposite-kind route ends up off.
+            // For every route of the chosen kind that passes through the device, enable it; for an
+            // inbound or outbound station, then disable every route of the opposite kind through the
+            // same device. The disable runs after the enable, so an opposite-kind route ends up off.
             for (int i = 0; i < dvw.Count; i++)
             {
                 dbo.ExecuteSql(@"update t_base_route set F_Status=1,F_AutoUpdate=1  where f_routeid=" + dvw[i]["F_RouteID"]);
                 // The central table keys routes by text, so the ID is quoted. The status filter
                 // touches only rows still in the other state.
                 dboM.ExceSQL("update IO_CONTROL_ROUTE set CONTROL_ROUTE_STATUS=1 where CONTROL_ROUTE_ID='" + dvw[i]["F_RouteID"] + "' and CONTROL_ROUTE_STATUS=0");
-                if (dvw[i]["F_RouteKind"].ToString() == "1")//入出库站台
+                if (dvw[i]["F_RouteKind"].ToString() == "1" && comboBoxNear.Text.Trim() != "拣选站台")//入出库站台
                 {
                     System.Data.DataView dvw1 = new DataView();
                     dvw1 = dbo.ExceSQL(@"SELECT DISTINCT T_Base_Route.F_RouteID, T_Base_Route.F_RouteKind,  T_Base_Route_Device.F_DeviceIndex" +
@@ -247,7 +247,7 @@ namespace ControlSystem
                         dboM.ExceSQL("update IO_CONTROL_ROUTE set CONTROL_ROUTE_STATUS=0 where CONTROL_ROUTE_ID='" + dvw1[j]["F_RouteID"] + "' and CONTROL_ROUTE_STATUS=1");
                     }
                 }
-                else if (dvw[i]["F_RouteKind"].ToString() == "2")//出入库站台
+                else if (dvw[i]["F_RouteKind"].ToString() == "2" && comboBoxNear.Text.Trim() != "拣选站台")//出入库站台
                 {
                     System.Data.DataView dvw1 = new DataView();
                     dvw1 = dbo.ExceSQL(@"SELECT DISTINCT T_Base_Route.F_RouteID, T_Base_Route.F_RouteKind,  T_Base_Route_Device.F_DeviceIndex" +
