@@ -2167,7 +2167,7 @@ namespace SystemConfig
 
         private void button20_Click(object sender, EventArgs e)
         {
-            if (this.cbBindingDeviceIndex.SelectedValue.ToString() == "")
+            if (Convert.ToString(this.cbBindingDeviceIndex.SelectedValue) == "")
             {
                 return;
             }
@@ -2403,8 +2403,8 @@ namespace SystemConfig
             DataView dv = ds.Tables[0].DefaultView;
             if (dv.Count > 0)
             {
-                // Assigned as read, in the same way as the pause button value.
-                this.cbContainerType.SelectedValue = dv[0]["f_containertype"];
+                // Converted to an integer, in the same way as the loop button value.
+                this.cbContainerType.SelectedValue = Convert.ToInt32(dv[0]["f_containertype"]);
             }
             else
             {
@@ -2439,6 +2439,8 @@ namespace SystemConfig
             dv.Dispose();
             // The selected device index is stored as text in f_loop. The same pattern is used for
             // f_pause and f_containertype below.
+            if (cbLoopButton.SelectedValue == null)
+                return;
             string sttemp = cbLoopButton.SelectedValue.ToString();
             dbo.ExceSQL("update t_base_device set f_loop ='" + sttemp + "' where F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim()));
             strSQL = CommonSql + "  WHERE  T_Base_Device.F_DeviceKindIndex =  T_Base_Device_Kind.F_DeviceKindIndex and F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim());
@@ -2473,6 +2475,8 @@ namespace SystemConfig
             }
             ds.Clear();
             dv.Dispose();
+            if (cbPauseWeighButton.SelectedValue == null)
+                return;
             string sttemp = cbPauseWeighButton.SelectedValue.ToString();
             dbo.ExceSQL("update t_base_device set f_pause  ='" + sttemp + "' where F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim()));
             strSQL = CommonSql + "  WHERE  T_Base_Device.F_DeviceKindIndex =  T_Base_Device_Kind.F_DeviceKindIndex and F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim());
@@ -2505,6 +2509,8 @@ namespace SystemConfig
             }
             ds.Clear();
             dv.Dispose();
+            if (cbContainerType.SelectedValue == null)
+                return;
             string sttemp = cbContainerType.SelectedValue.ToString();
             dbo.ExceSQL("update t_base_device set f_containertype  ='" + sttemp + "' where F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim()));
             strSQL = CommonSql + "  WHERE  T_Base_Device.F_DeviceKindIndex =  T_Base_Device_Kind.F_DeviceKindIndex and F_DeviceIndex=" + Convert.ToInt32(stdeviceindex.Trim());
