@@ -85,8 +85,8 @@ namespace SystemConfig
                     colname = "FINTERCODE";
                 }
 
-                // Non-numeric search text makes Convert.ToInt32 throw, and the catch passes the
-                // exception on to the caller.
+                // Non-numeric search text makes Convert.ToInt32 throw, and the catch shows the
+                // error message.
                 sql = "SELECT FCODE AS 管理程序的出入库类型的编码,FINTERCODE AS 搬运路径类型,FNAME AS  出入库类型名称,FSOFTCONFIRM AS 需要软确认 FROM T_ITEMTASKTYPE " + " where " + colname + "= " + Convert.ToInt32(tbContent.Text);
                 DataSet dsQuery = dbo.ExceSQL(sql);
 
@@ -94,7 +94,7 @@ namespace SystemConfig
             }
             catch (Exception ex)
             {
-               throw ex;
+               MessageBox.Show(ex.Message, "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
 
 
