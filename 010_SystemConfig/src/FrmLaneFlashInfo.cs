@@ -146,8 +146,8 @@ namespace SystemConfig
             try
             {
                 // Every field is converted before any query runs. Non-numeric text makes
-                // Convert.ToInt32 throw, so nothing is written and the exception leaves this
-                // handler through the catch below.
+                // Convert.ToInt32 throw, so nothing is written and the catch below shows a
+                // warning instead.
                 var lLaneDeviceIndex = Convert.ToInt32(tbLaneDeviceIndex.Text);
                 var lStartCol = Convert.ToInt32(tbStartCol.Text);
                 var lEndCol = Convert.ToInt32(tbEndCol.Text);
@@ -213,6 +213,14 @@ namespace SystemConfig
                 // After saving, the grid holds only the saved lane's row, not the full list.
                 ds = dbo.ExceSQL(SQLQuery);
                 dataGridView1.DataSource = ds.Tables[0].DefaultView;
+            }
+            catch (FormatException)
+            {
+                MessageBox.Show("输入的数据必须是整数！", "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
+            catch (OverflowException)
+            {
+                MessageBox.Show("输入的数据必须是整数！", "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             catch (Exception ex)
             {
