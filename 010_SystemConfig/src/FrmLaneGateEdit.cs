@@ -176,7 +176,7 @@ namespace SystemConfig
             }
             catch (Exception ex)
             {
-                throw ex;
+                MessageBox.Show(ex.Message, "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
         }
 
@@ -198,9 +198,16 @@ namespace SystemConfig
             if (cbField.Text == "巷道对应的设备索引")
                 fieldname = "F_LaneIndex";
             else fieldname = "F_LaneGateDeviceIndex";
+            int iContent;
+            if (!int.TryParse(tbContent.Text, out iContent))
+            {
+                MessageBox.Show("查询内容只能是整数！", "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                tbContent.Focus();
+                return;
+            }
             string sSQL = "SELECT F_LaneGateDeviceIndex AS 出入口处对应的设备索引,F_LaneIndex AS 巷道对应的设备索引,"
                          + " F_ZXY AS  [出入口ｚ-ｘ-ｙ坐标], F_Input AS 是入货口, F_Output AS 是出货口 FROM T_Base_Lane_Gate"
-                         + " where  " + fieldname + "='" + Convert.ToInt32(tbContent.Text) + "'";
+                         + " where  " + fieldname + "='" + iContent + "'";
             System.Data.DataSet ds = dbo.ExceSQL(sSQL);
             this.dataGridView1.DataSource = ds.Tables[0].DefaultView;
         }
