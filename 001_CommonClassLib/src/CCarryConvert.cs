@@ -135,14 +135,21 @@ namespace CommonClassLib
             // the log folder follows the working directory, not the assembly location.
             string filepath = Path.GetFullPath(System.Reflection.Assembly.GetExecutingAssembly().GetName().ToString());
             filepath = Path.GetDirectoryName(filepath);
-            filepath = Path.Combine(filepath, mydate + ".log");
-
-            // Throws if the file is missing; note the writers add a two-digit sequence to the
-            // date, so a plain date name matches none of their files.
-            StreamReader sr = new StreamReader(filepath);
-            if (!sr.EndOfStream)
-                return sr.ReadToEnd();
-            return "";//文件为空
+            filepath = Path.Combine(filepath, "DarkCasket");
+            mydate = Convert.ToDateTime(mydate).ToString("yyyy-MM-dd");
+            string text = "";
+            // Reads the date's files in the writers' order, 01 to 99; throws if the first is missing.
+            for (int i = 1; i <= 99; i++)
+            {
+                string file = Path.Combine(filepath, mydate + (i < 10 ? "0" : "") + i.ToString() + ".log");
+                if (i > 1 && !File.Exists(file))
+                    break;
+                using (StreamReader sr = new StreamReader(file))
+                {
+                    text += sr.ReadToEnd();
+                }
+            }
+            return text;
         }
 
         /// <summary>
