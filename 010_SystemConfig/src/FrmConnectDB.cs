@@ -269,8 +269,8 @@ namespace SystemConfig
                 else
                     Pwd = tbpwd.Text.Trim();
 
-                // An unrecognised DBFactory matches no case and conStr stays "", which SetValue
-                // then stores under the key.
+                // For an unrecognised DBFactory the SQL Server format is written, matching how load
+                // reads it.
                 switch (DBCType)
                 {
                     case "SQLServerDBFactory":
@@ -293,6 +293,10 @@ namespace SystemConfig
                         // Npgsql takes the SQL Server key names but rejects "MAX Pool Size".
                         conStr = "Server = " + tbserver.Text.Trim() + " ; uid = " + tbuid.Text.Trim() +
                         " ; pwd =" + Pwd + "; database = " + tbdbService.Text.Trim();
+                        break;
+                    default:
+                        conStr = "Server = " + tbserver.Text.Trim() + " ; uid = " + tbuid.Text.Trim() +
+                        " ; pwd =" + Pwd + "; database = " + tbdbService.Text.Trim() + " ; MAX Pool Size = 512 ";
                         break;
                 }
                 dbo.SetValue(EleName, conStr);
