@@ -1558,7 +1558,7 @@ namespace SystemConfig
             }
             catch (Exception ex)
             {
-                throw ex;
+                MessageBox.Show(ex.Message, "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
             }
 
@@ -1965,7 +1965,7 @@ namespace SystemConfig
             }
             catch (Exception ex)
             {
-                throw ex;
+                MessageBox.Show(ex.Message, "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 
             }
         }
