@@ -65,7 +65,14 @@ namespace SystemConfig
             else
             {
                 where = "F_DeviceKindIndex = @value";
-                value = Convert.ToInt32(tbContent.Text);
+                int index;
+                if (!int.TryParse(tbContent.Text, out index))
+                {
+                    MessageBox.Show("查询内容只能是整数！", "误操作提示：", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    tbContent.Focus();
+                    return;
+                }
+                value = index;
             }
             string sql = "SELECT F_DeviceKindIndex AS 设备类型索引,F_DeviceKindName AS 设备类型名称,F_GoodsMoveKindIndex AS 货物移动类型索引 FROM T_Base_Device_Kind where " + where;
             DataSet dsQuery = dbo.Query(sql, dbo.GetParameter("@value", value));
