@@ -99,6 +99,10 @@ namespace Tests.ControlSystem
                 Ui.Field<ComboBox>(frm, "comboBoxNear").Text = "出库站台";
                 Ui.Invoke(frm, "button1_Click_1");
                 Assert.Equal("9311,0,0,0;9312,1,1,1;", Rows(routes));
+                // A picking station takes both directions.
+                Ui.Field<ComboBox>(frm, "comboBoxNear").Text = "拣选站台";
+                Ui.Invoke(frm, "button1_Click_1");
+                Assert.Equal("9311,1,1,1;9312,1,1,1;", Rows(routes));
             }
             finally
             {

@@ -54,12 +54,11 @@ namespace Tests.Devices
             return dbo.GetSingle("select F_Status from T_Monitor_Task where F_MonitorIndex=9935");
         }
 
-        [Fact]
-        public void AnAgvStepSentByCControlIsCompletedByCListenAGVState()
+        // The stand-in answers 75 at once and 70 after runMilliseconds, with vehicle 3 (the order has none).
+        void SendStep(int runMilliseconds)
         {
             int port = FreePort();
-            // The stand-in answers 75 at once and 70 after 2 s, with vehicle 3 (the order has none).
-            agv = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AgvController.exe") + "\" 127.0.0.1 " + port + " 3 2000")
+            agv = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AgvController.exe") + "\" 127.0.0.1 " + port + " 3 " + runMilliseconds)
                 { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.Contains("listening", agv.StandardOutput.ReadLine());
 
@@ -76,6 +75,12 @@ namespace Tests.Devices
             CControl cc = new CControl();
             Assert.True(cc.SendMonitorTask(9935), FrmControlMonitor.FormInstance.GetObjectText("tsStatus"));
             Assert.Equal(1, Convert.ToInt32(Status()));
+        }
+
+        [Fact]
+        public void AnAgvStepSentByCControlIsCompletedByCListenAGVState()
+        {
+            SendStep(2000);
             CListenAGVState.StartListen();
             // 75: queued.
             for (int i = 0; i < 50 && Convert.ToInt32(Status()) != 2; i++) Thread.Sleep(100);
@@ -84,6 +89,17 @@ namespace Tests.Devices
             for (int i = 0; i < 100 && Status() != null; i++) Thread.Sleep(100);
             Assert.True(Status() == null, CListenAGVState.TcpServerError);
             Assert.Null(dbo.GetSingle("select FID from T_Manage_Task where FID=9935"));
+        }
+
+        [Fact]
+        public void MessagesThatArriveTogetherAreEachHandled()
+        {
+            // 75 and 70 come at once and wait in the socket: CListenAGVState reads both in one Receive.
+            SendStep(0);
+            Thread.Sleep(500);
+            CListenAGVState.StartListen();
+            for (int i = 0; i < 50 && Status() != null; i++) Thread.Sleep(100);
+            Assert.True(Status() == null, CListenAGVState.TcpServerError);
         }
     }
 }
