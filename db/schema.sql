@@ -54,7 +54,7 @@ CREATE TABLE T_Base_Device (
     F_LocalIP            text,                     -- (string) cast
     F_LocalPort          integer,                  -- (int) cast
     F_RemoteIP           text,                     -- (string) cast
-    F_RemotePort         integer,                  -- (int) cast (003_SocketsTCPIP/src/CSendDeviceOrder.cs:241 too)
+    F_RemotePort         integer,                  -- (int) cast (SocketsTCPIP/src/CSendDeviceOrder.cs:241 too)
     F_OPCProgID          text,                     -- (string) cast
     F_S7Connection       text,
     F_SplitByte          integer,
@@ -160,7 +160,7 @@ CREATE TABLE T_Base_Route_Device (
     F_RouteIDSub       integer NOT NULL,
     F_RouteID          integer NOT NULL,
     F_DeviceIndex      integer NOT NULL,
-    F_SerialNumber     integer NOT NULL,     -- (int) cast in 009_ControlSystem/src/CCommonFunction.cs:2966
+    F_SerialNumber     integer NOT NULL,     -- (int) cast in ControlSystem/src/CCommonFunction.cs:2966
     F_DeviceOrder      integer,
     F_UseAwayFork      char(1),              -- compared = '0'/'1'/'-', <> 'n'
     F_UnControl        char(1),              -- ToString() compared with "1"
@@ -307,7 +307,7 @@ CREATE TABLE T_Manage_Task (
     FENDTIME              text,                         -- receives '' and culture-formatted times
     FIntoStepOK           char(1) NOT NULL DEFAULT '0', -- '0' / '1' / '-'
     FREMARK               text,
-    FLANEWAY              integer DEFAULT -1,            -- -1 = not yet assigned (009_ControlSystem/src/CDisassembleTask.cs:1919)
+    FLANEWAY              integer DEFAULT -1,            -- -1 = not yet assigned (ControlSystem/src/CDisassembleTask.cs:1919)
     FSTACK                integer DEFAULT -1,
     FUseAwayFork          char(1),
     FCONTORL_BATCH        text,
@@ -540,9 +540,9 @@ LEFT JOIN T_Base_Device d ON d.F_DeviceIndex = e.F_DeviceIndex;
 -- =====================================================================
 
 -- text = integer (SQL Server converts the text side to int):
---   FIntoStepOK=0 / =1 (009_ControlSystem/src/CCommonFunction.cs:552-560,767-775,911-919
---   -> 566,778,922; 009_ControlSystem/src/CDisassembleTask.cs:3930),
---   FCODE = <int> (010_SystemConfig/src/FrmItemTaskTypeEdit.cs:90).
+--   FIntoStepOK=0 / =1 (ControlSystem/src/CCommonFunction.cs:552-560,767-775,911-919
+--   -> 566,778,922; ControlSystem/src/CDisassembleTask.cs:3930),
+--   FCODE = <int> (SystemConfig/src/FrmItemTaskTypeEdit.cs:90).
 CREATE FUNCTION compat_text_eq_int(a text, b integer) RETURNS boolean
     LANGUAGE sql IMMUTABLE STRICT
     AS $f$ SELECT CASE WHEN a ~ '^\s*[-+]?[0-9]+\s*$' THEN a::numeric = b ELSE false END $f$;
@@ -552,7 +552,7 @@ CREATE FUNCTION compat_int_eq_text(a integer, b text) RETURNS boolean
 CREATE OPERATOR = (LEFTARG = text, RIGHTARG = integer, FUNCTION = compat_text_eq_int, COMMUTATOR = =);
 CREATE OPERATOR = (LEFTARG = integer, RIGHTARG = text, FUNCTION = compat_int_eq_text, COMMUTATOR = =);
 
--- text + text as concatenation: F_AheadDetect=F_AheadDetect+';N..' (009_ControlSystem/src/CControl.cs:2076).
+-- text + text as concatenation: F_AheadDetect=F_AheadDetect+';N..' (ControlSystem/src/CControl.cs:2076).
 CREATE OPERATOR + (LEFTARG = text, RIGHTARG = text, FUNCTION = textcat);
 
 -- =====================================================================

@@ -1,6 +1,6 @@
 // Stand-in for the OPC DA .NET API (OpcNetApi.dll with namespaces Opc and Opc.Da, OpcNetApi.Com.dll with
 // namespace OpcCom) and for the OPC DA server behind it (an S7 PLC gateway, a device). It holds only the
-// members 007_OPCClient calls. It is written from those callers, not from the real API.
+// members OPCClient calls. It is written from those callers, not from the real API.
 // The "server" is in memory: discovery lists the ProgIDs in ServerEnumerator.KnownProgIDs; items named
 // "<connection>DB<n>,byte<a>" (one byte) or "<connection>DB<n>,byte<a>,<len>" (a block of len bytes)
 // address one byte store per connection and data block, so a write is seen by the next read of either form.
