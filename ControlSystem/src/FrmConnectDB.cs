@@ -412,6 +412,7 @@ namespace ControlSystem
                 switch (dbf)
                 {
                     case "SQLServerDBFactory":
+                    default:
                         // Example: server S1, user u, password p, database D gives "Server = S1 ;
                         // uid = u ; pwd =p; database = D ; MAX Pool Size = 512 ". Load reads this
                         // back because it trims both keys and values.
@@ -430,9 +431,6 @@ namespace ControlSystem
                     case "NpgsqlDBFactory":
                         // Npgsql takes the SQL Server keywords, but not "MAX Pool Size".
                         SetValue = "Server = " + this.tbserver.Text.Trim() + " ; uid = " + this.tbuid.Text.Trim() + " ; pwd =" + pwd + "; database = " + this.tbdbService.Text.Trim() + " ";
-                        break;
-                    default:
-                        SetValue = "Server = " + this.tbserver.Text.Trim() + " ; uid = " + this.tbuid.Text.Trim() + " ; pwd =" + pwd + "; database = " + this.tbdbService.Text.Trim() + " ; MAX Pool Size = 512 ";
                         break;
 
                 }

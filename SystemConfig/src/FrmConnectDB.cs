@@ -274,6 +274,7 @@ namespace SystemConfig
                 switch (DBCType)
                 {
                     case "SQLServerDBFactory":
+                    default:
                         // Saved keys carry spaces around '=' and ';'; the load path trims both
                         // sides, so a saved string reads back into the same fields. Example:
                         // "Server = a ; uid = b" splits to "Server " and " a " and trims to
@@ -293,10 +294,6 @@ namespace SystemConfig
                         // Npgsql takes the SQL Server key names but rejects "MAX Pool Size".
                         conStr = "Server = " + tbserver.Text.Trim() + " ; uid = " + tbuid.Text.Trim() +
                         " ; pwd =" + Pwd + "; database = " + tbdbService.Text.Trim();
-                        break;
-                    default:
-                        conStr = "Server = " + tbserver.Text.Trim() + " ; uid = " + tbuid.Text.Trim() +
-                        " ; pwd =" + Pwd + "; database = " + tbdbService.Text.Trim() + " ; MAX Pool Size = 512 ";
                         break;
                 }
                 dbo.SetValue(EleName, conStr);
