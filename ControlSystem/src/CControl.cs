@@ -666,9 +666,9 @@ namespace ControlSystem
                                 if (!CStaticClass.IsEquals(lastMessage, deviceState, 2))
                                 {
                                     // The error key is the device kind followed by the status code
-                                    // as text. For example, kind 1 and status 35 give "135", which
-                                    // is 135.
-                                    int errsFlag = Convert.ToInt32(_DeviceKind + deviceState[1].ToString());
+                                    // as three digits. For example, kind 1 and status 35 give
+                                    // "1035", which is 1035.
+                                    int errsFlag = Convert.ToInt32(_DeviceKind + deviceState[1].ToString("000"));
                                     errs = CGetInfo.GetErrorInfo(errsFlag);
                                     if (FrmControlMonitor.FormInstance.GetObjectText("tsStatus").IndexOf("设备索引" + deviceidx + "有故障：" + errs.ErrorName) < 0)
                                     {

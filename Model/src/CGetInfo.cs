@@ -69,11 +69,11 @@ namespace Model
                 merr.ErrorName = tmpDV[i]["F_ErrorName"].ToString();
                 merr.ErrorLevel = Convert.ToInt32(tmpDV[i]["F_ErrorLevel"]);
                 merr.ManageStatus = Convert.ToInt32(tmpDV[i]["F_ManageStatus"]);
-                // The key is the decimal digits of the kind followed by the digits of the error,
-                // not a sum. Kind 1 with error 35 gives key 135, and kind 13 with error 5 also
-                // gives 135. Add throws on such a duplicate and aborts the whole load. A
-                // concatenation too long for Int32 makes Convert.ToInt32 throw.
-                DeviceErrors.Add(Convert.ToInt32(merr.DeviceKindIndex.ToString() + merr.DeviceErrorIndex.ToString()), merr);
+                // The key is the decimal digits of the kind followed by the error as three
+                // digits, not a sum. Kind 1 with error 35 gives key 1035, and kind 13 with
+                // error 135 gives 13135. A concatenation too long for Int32 makes
+                // Convert.ToInt32 throw.
+                DeviceErrors.Add(Convert.ToInt32(merr.DeviceKindIndex.ToString() + merr.DeviceErrorIndex.ToString("000")), merr);
             }
         }
 
@@ -85,7 +85,7 @@ namespace Model
         public static MError GetErrorInfo(int errID)
         {
             // Returns null when the composite key built at load time is absent. Callers must build
-            // errID the same way, as kind digits followed by error digits.
+            // errID the same way, as kind digits followed by three error digits.
             MError error = null;
             if (!_DeviceErrors.TryGetValue(errID, out error))
             {

@@ -11,7 +11,7 @@ namespace Model
 
         /// <summary>
         /// F_ErrorIndex is stored here but is not the dictionary key. Lookups use the kind digits
-        /// followed by the device error digits.
+        /// followed by the device error as three digits.
         /// </summary>
         private int _ErrorIndex;
         /// <summary>
