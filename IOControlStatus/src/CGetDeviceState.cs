@@ -26,9 +26,9 @@ namespace IOControlStatus
         }
       
         //测试管理数据库
-        DBOperator dbo = new DBOperator();
+        static DBOperator dbo = new DBOperator();
 
-        DBOperator dboM = new DBOperator("ManConnString", "ManDBFactory");
+        static DBOperator dboM = new DBOperator("ManConnString", "ManDBFactory");
         public CGetDeviceState()
         {
         }

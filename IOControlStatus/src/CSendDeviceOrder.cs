@@ -27,12 +27,13 @@ namespace IOControlStatus
 
         
         //测试管理数据库
-        DBOperator dbo = new DBOperator();
+        static DBOperator dbo = new DBOperator();
    
 
         public CSendDeviceOrder()
         {
-            // The connection is opened on construction even though no method here uses it.
+            // The connection, one for every instance, is opened on construction even though no
+            // method here uses it.
             dbo.Open();
         }
 

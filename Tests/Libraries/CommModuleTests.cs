@@ -80,6 +80,17 @@ namespace Tests.Libraries
             // Not confirmed yet: no state.
             Sql("UPDATE IO_CONTROL SET CONTROL_STATUS = @p0 WHERE CONTROL_ID = 9951", CGeneralFunction.TASKWAIT);
             Assert.Null(gds.GetDeviceState(9901, 9951));
+
+            // The objects the factory makes for each query and order share the module's connections.
+            CommModeCreate.CreateSendDeviceOrder(9901);
+            string connections = "SELECT count(*) FROM pg_stat_activity WHERE datname = current_database()";
+            object before = dbo.GetSingle(connections);
+            for (int i = 0; i < 3; i++)
+            {
+                CommModeCreate.CreateGetDeviceState(9901);
+                CommModeCreate.CreateSendDeviceOrder(9901);
+            }
+            Assert.Equal(before, dbo.GetSingle(connections));
         }
 
         static byte[] Receive(TcpListener listener, int length)
