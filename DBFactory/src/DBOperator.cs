@@ -315,8 +315,8 @@ namespace DBFactory
           
 		public int GetMaxID(string FieldName,string TableName,string ConditionFieldName,string ConditionValue)  
 		{   
-			string strsql="select max("+FieldName+")+1 from "+TableName+" where "+ConditionFieldName+"="+ConditionValue;  
-			object obj=GetSingle(strsql);  
+			string strsql="select max("+FieldName+")+1 from "+TableName+" where "+ConditionFieldName+"=@ConditionValue";  
+			object obj=GetSingle(strsql,GetParameter("@ConditionValue",ConditionValue));  
 
 			if(obj==null)  
 			{   return 1;  }  

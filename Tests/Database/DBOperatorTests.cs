@@ -20,6 +20,9 @@ namespace Tests.Database
             Assert.Equal(0, (int)dbo.GetSingle("select F_Status from dbo.T_Monitor_Task where F_MonitorIndex=99901"));
             DataView dv = dbo.ExceSQL("select F_SendCount,F_NumParam1 from T_Monitor_Task where F_MonitorIndex=99901").Tables[0].DefaultView;
             Assert.Equal(0, (int)dv[0]["F_SendCount"]);
+            // GetMaxID takes the condition value as a value, not as SQL text.
+            dbo.ExecuteSql("update T_Monitor_Task set F_TxtParam='条码99901' where F_MonitorIndex=99901");
+            Assert.Equal(99902, dbo.GetMaxID("F_MonitorIndex", "T_Monitor_Task", "F_TxtParam", "条码99901"));
             dbo.ExceSQL("delete from T_Monitor_Task where F_MonitorIndex=99901");
             Assert.False(dbo.Exists("select count(*) from T_Monitor_Task where F_MonitorIndex=99901"));
             Assert.Null(dbo.GetSingle("select F_Status from T_Monitor_Task where F_MonitorIndex=99901"));
