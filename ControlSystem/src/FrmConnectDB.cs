@@ -261,12 +261,12 @@ namespace ControlSystem
                     this.lblConnType.Text = "调度数据库连接配置信息维护";
                     myDBArray = dbo.GetValue("ConnString").Split(C2);
                 }
-                // Each part is split on '=' and the key is trimmed and compared case-sensitively,
-                // so "Server" matches but "server" does not. A trailing ';' produces an empty
-                // part, whose key "" falls to the default branch.
+                // Each part is split at its first '=' and the key is trimmed and compared
+                // case-sensitively, so "Server" matches but "server" does not. A trailing ';'
+                // produces an empty part, whose key "" falls to the default branch.
                 for (int i = myDBArray.GetLowerBound(0); i <= myDBArray.GetUpperBound(0); i++)
                 {
-                    myArray = myDBArray[i].Split(C1);
+                    myArray = myDBArray[i].Split(C1, 2);
                     switch (dbf)
                     {
                         case "SQLServerDBFactory":

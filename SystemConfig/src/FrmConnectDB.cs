@@ -109,9 +109,9 @@ namespace SystemConfig
                 // matched.
                 for (I = arrStr.GetLowerBound(0); I <= arrStr.GetUpperBound(0); I++)
                 {
-                    // A value that itself contains '=' is cut at the first '=' beyond it, since
-                    // only str[1] is kept.
-                    string[] str = arrStr[I].Split(cSeparat1);
+                    // Split at the first '=' only, so a value that itself contains '=' is kept
+                    // whole in str[1].
+                    string[] str = arrStr[I].Split(cSeparat1, 2);
 
                     switch (DBCType)
                     {

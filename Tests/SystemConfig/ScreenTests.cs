@@ -220,6 +220,29 @@ namespace Tests.SystemConfig
             }
         }
 
+        // Both programs' connection forms read a password that holds '=' whole.
+        [Theory]
+        [InlineData(typeof(FrmConnectDB))]
+        [InlineData(typeof(global::ControlSystem.FrmConnectDB))]
+        public void ConnectionFormKeepsAPasswordWithAnEqualsSign(Type form)
+        {
+            string config = typeof(DBOperator).Assembly.Location + ".config";
+            string original = File.ReadAllText(config);
+            try
+            {
+                new DBOperator(false).SetValue("ConnString", "Server = localhost ; uid = wcs ; pwd =a=b; database = wcs");
+                using (Form frm = (Form)Activator.CreateInstance(form))
+                {
+                    frm.Show();
+                    Assert.Equal("a=b", Ui.Get<TextBox>(frm, "tbpwd").Text);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(config, original);
+            }
+        }
+
         [Theory]
         [InlineData("FrmDeviceEdit", "btSave_Click", "tbDeviceIndex", "abc", "设备索引只能是数字类型！")]
         [InlineData("FrmDeviceKindEdit", "btSave_Click", "textBox4", "abc", "设备类型索引只能是数字类型！")]
