@@ -2355,9 +2355,9 @@ namespace SystemConfig
             DataView dv = ds.Tables[0].DefaultView;
             if (dv.Count > 0)
             {
-                // The stored value is assigned as read. For it to select an item, its type must
-                // match the F_DeviceIndex values of the list.
-                this.cbPauseWeighButton.SelectedValue = dv[0]["f_pause"];
+                // Converted to an integer, in the same way as the loop button value, so it
+                // matches the F_DeviceIndex values of the list.
+                this.cbPauseWeighButton.SelectedValue = Convert.ToInt32(dv[0]["f_pause"]);
             }
             else
             {
