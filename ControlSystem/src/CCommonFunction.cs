@@ -135,7 +135,9 @@ namespace ControlSystem
                         return false;
                     }
                 }
-                drout = GetAssociateDevice(Convert.ToInt32(drv["F_DetailIndex"]));
+                // F_Associate links monitor tasks, so the lookup takes a monitor index: that of
+                // the trigger row added above for this detail, or 0 when none was added.
+                drout = GetAssociateDevice(monitorIdx);
                 if ((drout != null) && (drout != ""))
                 {
                     monitorListSql = "SELECT F_ManageTaskIndex, F_ManageTaskKindIndex, F_DetailIndex FROM T_Monitor_Task Where F_ManageTaskIndex=" + managerTaskIndex + " and F_ManageTaskKindIndex=" + managerTaskKindIndex + " and F_DeviceIndex=" + Convert.ToInt32(drout.Split(chLine)[0]) + " and F_DeviceCommandIndex=" + Convert.ToInt32(drout.Split(chLine)[1]);
