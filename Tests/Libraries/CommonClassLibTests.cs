@@ -57,6 +57,8 @@ namespace Tests.Libraries
             File.AppendAllText(TodayLog("01"), new string('x', 2097153));
             CCarryConvert.WriteDarkCasket("SocketsTCPIP", "Send", "127.0.0.1:1000", "next");
             Assert.EndsWith("**next", File.ReadAllLines(TodayLog("02"))[1]);
+            // ReadCommLog gives the day's files in order.
+            Assert.EndsWith("**next" + Environment.NewLine, CCarryConvert.ReadCommLog(DateTime.Today.ToString("yyyy-MM-dd")));
             File.Delete(TodayLog("01"));
             File.Delete(TodayLog("02"));
         }
