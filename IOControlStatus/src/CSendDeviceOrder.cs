@@ -32,8 +32,8 @@ namespace IOControlStatus
 
         public CSendDeviceOrder()
         {
-            // The connection, one for every instance, is opened on construction even though no
-            // method here uses it.
+            // The one connection that all instances share is opened on construction even though
+            // no method here uses it.
             dbo.Open();
         }
 
